@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using VContainer;
+using JALSADEX;
 
 /// <summary>
 /// Save-as dialog for camera captures. _mode, set by AddCapture or RenameCapture, decides whether

@@ -13,6 +13,7 @@ using CommonUtility;
 /// <summary>
 /// データベース操作クラス
 /// </summary>
+[DefaultExecutionOrder(-100)]
 public class DBaccessManager : MonoBehaviour
 {
     /// <summary>

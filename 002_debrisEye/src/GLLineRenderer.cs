@@ -3,14 +3,8 @@ using UnityEngine.Rendering;
 using UnityEngine.Rendering.HighDefinition;
 using System.Linq;
 using UnityEngine.UIElements;
-using static CommonUtility.MultiDisplayCrossCalibration;
 using System.Collections.Generic;
-using PsShareButton;
 using static CommonUtility.BaseScript;
-using static UserDataController;
-using static DigitalGridControl.Grid;
-using static PsShareButton.PsStateMgr;
-using static ShaderControl.ShaderController;
 using System;
 
 /// <summary>

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.HighDefinition;
-using static ShaderControl.ShaderController;
 using System.Linq;
 
 /// <summary>

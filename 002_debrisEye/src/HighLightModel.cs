@@ -4,24 +4,13 @@ using UnityEngine;
 using CommonUtility;
 using System;
 using static CommonUtility.BaseScript;
-using static UserDataController;
 using TMPro;
 using System.Net.Http;
 using System.Threading.Tasks;
 using VContainer;
 using System.Runtime.CompilerServices;
-using static ConversationManager;
 using System.Linq;
-using How2;
-using static GridsController;
-using static DigitalGridControl.Grid;
-using static ShaderControl.ShaderController;
-using static PsStylePresetController;
-using static PsShareButton.PsStateMgr;
 using JALSADEX;
-using static FileDownloader;
-using static FileManager;
-using static PsShareButton.PsContentData;
 
 /// <summary>
 /// Handles mouse and VR-laser selection and highlighting of models. A long press, outside measure

@@ -3,6 +3,7 @@ using debrisEye.VR;
 using UnityEngine;
 using VContainer;
 using VContainer.Unity;
+using JALSADEX;
 
 /// <summary>
 /// Root scope that registers the scene's components and the prefab-based factories so VContainer

@@ -95,10 +95,10 @@ public class MeasureController : MonoBehaviour
             int index = _isOpenMenu == true ? 1 : 0;
             ChangeSprite(index);
             _measureMenu.SetActive(_isOpenMenu);
-            var objs = this.gameObject.transform.parent.gameObject.GetAllChildrenOf();
+            var objs = BaseScript.GetAllChildrenOf(this.gameObject.transform.parent.gameObject);
             foreach (var obj in objs)
             {
-                obj.transform.UpdateLayOut();
+                BaseScript.UpdateLayOut(obj.transform);
             }
         });
     }
@@ -258,10 +258,10 @@ public class MeasureController : MonoBehaviour
     /// </summary>
     private void ResetObjectStruct()
     {
-        _vertexGroup.DeleteChildrenOf();
-        _triangles.DeleteChildrenOf();
-        _vertexParent.DeleteChildrenOf();
-        _value.transform.DeleteChildrenOf();
+        BaseScript.DeleteChildrenOf(_vertexGroup);
+        BaseScript.DeleteChildrenOf(_triangles);
+        BaseScript.DeleteChildrenOf(_vertexParent);
+        BaseScript.DeleteChildrenOf(_value.transform);
     }
 
     private void ResetUIFromMeasureMode()
@@ -276,8 +276,8 @@ public class MeasureController : MonoBehaviour
     /// </summary>
     private void SetActivePins(bool flg)
     {
-        _pins.SetInteractiveChildrenOf(flg);
-        _doses.SetInteractiveChildrenOf(flg);
+        BaseScript.SetInteractiveChildrenOf(_pins, flg);
+        BaseScript.SetInteractiveChildrenOf(_doses, flg);
     }
 
     /// <summary>

@@ -27,7 +27,7 @@ public class PersonSetter : MonoBehaviour
         personMode = !personMode;
         if (personMode == true)
         {
-            _personParent.transform.DeleteChildrenOf();
+            BaseScript.DeleteChildrenOf(_personParent.transform);
             person = Instantiate(_personPrefab, _personParent.transform);
             StartCoroutine(PersonEnumerator());
         }

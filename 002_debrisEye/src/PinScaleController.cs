@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
+using JALSADEX;
 
 public class PinScaleController : MonoBehaviour
 {

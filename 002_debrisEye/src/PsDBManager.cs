@@ -1,7 +1,6 @@
 using SimpleSQL;
 using UnityEngine;
 using UnityEngine.UIElements;
-using static PropertyEditor;
 
 /// <summary>
 /// Row for a saved camera view: position px to pz and rotation rx to rz, keyed by capture_id.
@@ -69,7 +68,7 @@ public class MemoTableAccessor
   [PrimaryKey] public string memo_id{ get; set; }
   public string text{ get; set; }
   public string url { get; set; }
-  public string attachname{ get; set; }
+  public string attach_name{ get; set; }
   public string pin_id{ get; set; }
 }
 public class PinTableAccessor

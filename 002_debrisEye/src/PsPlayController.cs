@@ -9,7 +9,6 @@ using UnityEngine.Serialization;
 using UnityEngine.Formats.Alembic.Importer;
 
 using JALSADEX;
-using Graph;
 using static JALSADEX.JALSADEXMgr;
 using System.IO;
 using VContainer;
@@ -671,7 +670,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
                             {
                                 dropdown.value = 0;
                             }
-                            else if (pointRenderer.renderingType == AlembicPointsRenderer.RenderingType.SpherePoints)
+                            else if (pointRenderer.renderingType == AlembicPointsRenderer.RenderingType.Sphere)
                             {
                                 dropdown.value = 1;
                             }
@@ -703,7 +702,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
 
                         foreach (var field in pointRenderer.fields)
                         {
-                            if (field.fieldType == AlembicPointsRenderer.FieldType.Vector3)
+                            if (field.fieldType == AlembicPointsRenderer.FieldType.Vector)
                             {
                                 // Only Vector3 fields are listed, so the orientation index counts
                                 // only Vector3 fields, not all fields.
@@ -806,7 +805,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
                             }
                             else if (x == 1)
                             {
-                                pointRenderer.renderingType = AlembicPointsRenderer.RenderingType.PointVector;
+                                pointRenderer.renderingType = AlembicPointsRenderer.RenderingType.Vector;
                                 dropdownOrientation.interactable = true;
                                 dropdownColoring.interactable = true;
                             }
@@ -815,7 +814,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
                                 // Sphere rendering forces solid colour and locks the coloring
                                 // choice. Setting its value fires the coloring listener, which
                                 // also hides and disables the colour bar.
-                                pointRenderer.renderingType = AlembicPointsRenderer.RenderingType.SpherePoints;
+                                pointRenderer.renderingType = AlembicPointsRenderer.RenderingType.Sphere;
                                 dropdownOrientation.interactable = false;
                                 dropdownColoring.interactable = false;
                                 dropdownColoring.value = 0;
@@ -834,7 +833,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
                             }
                             else if (x == 1)
                             {
-                                pointRenderer.renderingType = AlembicPointsRenderer.RenderingType.SpherePoints;
+                                pointRenderer.renderingType = AlembicPointsRenderer.RenderingType.Sphere;
                                 dropdownColoring.interactable = false;
                                 dropdownColoring.value = 0;
                             }

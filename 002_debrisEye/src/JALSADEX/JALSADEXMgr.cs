@@ -1998,9 +1998,9 @@ namespace JALSADEX
 				memoComponent.memoId = m.memo_id;
 				memoComponent.memoText = m.text;
 				memoComponent.memoURL = m.url;
-				memoComponent.memoAttachName = m.attachname;
+				memoComponent.memoAttachName = m.attach_name;
 				// A second copy of the name, kept to compare against later.
-				memoComponent.memoAttachName0 = m.attachname; //比較用
+				memoComponent.memoAttachName0 = m.attach_name; //比較用
 				memoComponent.SetMemoToTextfield();
 			}
 			// The panel goes read-only after loading; Delete and Edit are enabled for the loaded

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Linq;
 using R3;
-using R3.Triggers;
 using UnityEngine;
 using UnityEngine.XR.Management;
 using VContainer;

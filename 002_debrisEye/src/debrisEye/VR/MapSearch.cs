@@ -1,5 +1,4 @@
 using UnityEngine;
-using static debrisEye.StringLiteral;
 namespace debrisEye.VR
 {
     /// <summary>

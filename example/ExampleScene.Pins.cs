@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public partial class ExampleScene
+{
+    private void BuildPins()
+    {
+    }
+}

@@ -1,0 +1,83 @@
+// Stand-in for UnityEngine.UI.Dropdown (Unity UI package, not rebuilt here).
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    /// <summary>
+    /// A choice among options. Setting value clamps it to the options and fires onValueChanged when
+    /// it changes; with no options it is left as it is.
+    /// </summary>
+    public class Dropdown : Selectable
+    {
+        /// <summary>One option.</summary>
+        [Serializable]
+        public class OptionData
+        {
+            [SerializeField]
+            private string m_Text;
+
+            public OptionData()
+            {
+            }
+
+            public OptionData(string text)
+            {
+                m_Text = text;
+            }
+
+            public string text
+            {
+                get => m_Text;
+                set => m_Text = value;
+            }
+        }
+
+        /// <summary>The value-changed event type.</summary>
+        [Serializable]
+        public class DropdownEvent : UnityEvent<int>
+        {
+        }
+
+        [SerializeField]
+        private List<OptionData> m_Options = new List<OptionData>();
+
+        [SerializeField]
+        private int m_Value;
+
+        [SerializeField]
+        private DropdownEvent m_OnValueChanged = new DropdownEvent();
+
+        public List<OptionData> options
+        {
+            get => m_Options;
+            set => m_Options = value;
+        }
+
+        public DropdownEvent onValueChanged
+        {
+            get => m_OnValueChanged;
+            set => m_OnValueChanged = value;
+        }
+
+        public int value
+        {
+            get => m_Value;
+            set
+            {
+                if (m_Options.Count == 0)
+                {
+                    return;
+                }
+                int clamped = Mathf.Clamp(value, 0, m_Options.Count - 1);
+                if (m_Value == clamped)
+                {
+                    return;
+                }
+                m_Value = clamped;
+                m_OnValueChanged.Invoke(m_Value);
+            }
+        }
+    }
+}

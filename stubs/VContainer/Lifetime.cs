@@ -1,0 +1,14 @@
+// Stand-in for VContainer's Lifetime (VContainer package, not rebuilt here).
+namespace VContainer
+{
+    /// <summary>How often a registration creates its instance.</summary>
+    public enum Lifetime
+    {
+        /// <summary>A new instance on every resolution.</summary>
+        Transient,
+        /// <summary>One instance for the container that holds the registration.</summary>
+        Singleton,
+        /// <summary>One instance per scope; here the same as Singleton in the registering scope.</summary>
+        Scoped,
+    }
+}
