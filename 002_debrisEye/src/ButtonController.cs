@@ -5,6 +5,7 @@ using UnityEngine.UI;
 /// Keeps the toolbar panels mutually exclusive. A click closes every other panel but not the
 /// clicked one's own, so that button's own handler still decides its state.
 /// </summary>
+[DefaultExecutionOrder(-50)]
 public class ButtonController : MonoBehaviour
 {
     [SerializeField] private JALSADEX.JALSADEXMgr _jalsadexMgr;

@@ -36,14 +36,14 @@ namespace JALSADEX
         {
             _polygonController = _polygonControllerFactory.Create(polygonParent);
             _polygonController.Init(polygonParent);
+
+            // New dose pins start with colour type 3 until ConveyPinInfoTo applies the stored
+            // colour.
+            SetColorType(3);
         }
 
         private void Start()
         {
-            // New dose pins start with colour type 3 until ConveyPinInfoTo applies the stored
-            // colour.
-            SetColorType(3);
-
             _button.onClick.AddListener(() =>
             {
                 // In edit mode, clicks must not select the pin.
@@ -84,8 +84,8 @@ namespace JALSADEX
         {
             SetId(pin.dose_id);
             SetName(pin.name);
-            SetPosition(new Vector3(pin.x, pin.y, pin.z));
             SetOffset(new Vector3(pin.ox, pin.oy, pin.oz));
+            SetPosition(new Vector3(pin.x, pin.y, pin.z));
             SetColorType(pin.color);
             SetPinScale(pin.pin_scale);
 

@@ -47,8 +47,8 @@ namespace JALSADEX
         {
             SetId(pin.pin_id);
             SetName(pin.name);
-            SetPosition(new Vector3(pin.x, pin.y, pin.z));
             SetOffset(new Vector3(pin.ox, pin.oy, pin.oz));
+            SetPosition(new Vector3(pin.x, pin.y, pin.z));
             SetColorType(pin.color);
             SetPinScale(pin.pin_scale);
             
