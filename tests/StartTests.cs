@@ -21,7 +21,7 @@ public class StartTests
 
         var scene = TestScene.Restart(first.DataPath);
 
-        Assert.DoesNotContain(EngineLoop.Log, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        User.AssertCleanLog();
         var memo = scene.Mgr.GetPinById("memo1");
         Assert.Equal(new Vector3(1f, 1.5f, 0f), memo.transform.position);
         Assert.Equal("crack", ExampleScene.Get<Text>(memo, "_pinLabeltext").text);
