@@ -410,7 +410,7 @@ public partial class ExampleScene
         return dropdown;
     }
 
-    /// <summary>The seven colour buttons of a panel (colour types 0 to 6).</summary>
+    /// <summary>The seven colour buttons of a panel (colour types 0 to 6), in a row 30 apart.</summary>
     private static Button[] PinsColorButtons(Transform panel)
     {
         var row = PinsUI<RectTransform>("ColorBtns", panel);
@@ -418,6 +418,7 @@ public partial class ExampleScene
         for (int i = 0; i < buttons.Length; i++)
         {
             buttons[i] = PinsSwitch(PinsButton("ColorBtn" + i, row));
+            buttons[i].transform.localPosition = new Vector3(30f * i, 0f, 0f);
         }
         return buttons;
     }

@@ -2,7 +2,8 @@
 // point cloud, one Alembic surface), the playback panel (PsPlayController with its 7 tabs, row
 // prefabs and colour bars, memo and dose views, model tree rows), model picking (HighLightModel),
 // the material switch and the exposure volumes. Listeners added to scene buttons and sliders stand
-// for the scene's persistent UnityEvent calls.
+// for the scene's persistent UnityEvent calls; the prefabs' input fields carry Inspector entries
+// (AddPersistentListener), which their copies keep.
 using System.Collections.Generic;
 using debrisEye;
 using UnityEngine;
@@ -51,7 +52,9 @@ public partial class ExampleScene
 
         var clippingSlider = PlayUI<PsClippingBoxRotation>("ClippingSlider", null);
         Set(clippingSlider, "axisText", PlayUI<Text>("AxisText", clippingSlider.transform).gameObject);
-        Set(clippingSlider, "inputField", PlayUI<InputField>("Input", clippingSlider.transform).gameObject);
+        var typedAngle = PlayUI<InputField>("Input", clippingSlider.transform);
+        typedAngle.onEndEdit.AddPersistentListener(clippingSlider, "Input"); // Inspector OnEndEdit entry
+        Set(clippingSlider, "inputField", typedAngle.gameObject);
         var angle = PlayUI<Slider>("Slider", clippingSlider.transform);
         angle.minValue = -90f;
         angle.maxValue = 90f;
@@ -67,9 +70,9 @@ public partial class ExampleScene
         Set(colorBar, "parameter", PlayUI<Text>("Parameter", colorBar.transform).gameObject);
         Set(colorBar, "barImage", PlayUI<RawImage>("Bar", colorBar.transform).gameObject);
         Set(colorBar, "minTick", PlayUI<Text>("MinTick", colorBar.transform).gameObject);
-        Set(colorBar, "minInputField", PlayRangeInput("MinInput", colorBar.transform));
+        Set(colorBar, "minInputField", PlayRangeInput("MinInput", colorBar, "InputMin"));
         Set(colorBar, "maxTick", PlayUI<Text>("MaxTick", colorBar.transform).gameObject);
-        Set(colorBar, "maxInputField", PlayRangeInput("MaxInput", colorBar.transform));
+        Set(colorBar, "maxInputField", PlayRangeInput("MaxInput", colorBar, "InputMax"));
         Set(colorBar, "prefabTick", Prefab(tick).gameObject);
 
         // Model tree row: the expand arrow is an Image with a Button; rows start with clipping on.
@@ -279,10 +282,11 @@ public partial class ExampleScene
         return toggle;
     }
 
-    /// <summary>A colour bar's range input: first child the placeholder, second the text.</summary>
-    private static GameObject PlayRangeInput(string name, Transform parent)
+    /// <summary>A colour bar's range input: first child the placeholder, second the text; its end of edit calls the bar's method.</summary>
+    private static GameObject PlayRangeInput(string name, PsColorBar bar, string method)
     {
-        var input = PlayUI<InputField>(name, parent);
+        var input = PlayUI<InputField>(name, bar.transform);
+        input.onEndEdit.AddPersistentListener(bar, method); // Inspector OnEndEdit entry
         PlayUI<Text>("Placeholder", input.transform);
         PlayUI<Text>("Text", input.transform);
         return input.gameObject;

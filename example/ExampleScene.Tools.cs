@@ -194,7 +194,8 @@ public partial class ExampleScene
 
     /// <summary>
     /// The SteamVR [CameraRig]: head camera, left controller with the hand menu and mini-map,
-    /// right controller with the laser pointer. Action fields hold the registered default actions.
+    /// right controller with the laser pointer. Action fields hold the registered default actions,
+    /// named by path as the Inspector holds them.
     /// </summary>
     private void BuildVRRig()
     {
@@ -216,17 +217,17 @@ public partial class ExampleScene
         Set(move, "_dir", VRCamera.transform);
         Set(move, "_speed", 0.05f);
         Set(move, "_turnSpeed", 1f);
-        Set(move, "_move", SteamVR_Actions.default_Move);
-        Set(move, "_turn", SteamVR_Actions.default_Turn);
+        Set(move, "_move", SteamVR_Input.GetAction<SteamVR_Action_Vector2>("/actions/default/in/Move"));
+        Set(move, "_turn", SteamVR_Input.GetAction<SteamVR_Action_Vector2>("/actions/default/in/Turn"));
 
         LaserPointerR = Add<LaserPointer>("LaserPointer", right.transform);
         LaserPointerR.gameObject.AddComponent<MeshFilter>().sharedMesh = BoxMesh(1f);
         LaserPointerR.gameObject.AddComponent<MeshRenderer>();
         Set(LaserPointerR, "_color", Color.red);
         Set(LaserPointerR, "_state", ToolsUI<TextMeshProUGUI>("State", right.transform));
-        Set(LaserPointerR, "_interactWithUI", SteamVR_Actions.default_InteractUI);
-        Set(LaserPointerR, "_interactCancel", SteamVR_Actions.default_CancelRight);
-        Set(LaserPointerR, "_interactGrip", SteamVR_Actions.default_GripRight);
+        Set(LaserPointerR, "_interactWithUI", SteamVR_Input.GetAction<SteamVR_Action_Boolean>("/actions/default/in/InteractUI"));
+        Set(LaserPointerR, "_interactCancel", SteamVR_Input.GetAction<SteamVR_Action_Boolean>("/actions/default/in/CancelRight"));
+        Set(LaserPointerR, "_interactGrip", SteamVR_Input.GetAction<SteamVR_Action_Boolean>("/actions/default/in/GripRight"));
         RootScope._laserPointerR = LaserPointerR;
 
         // Mini-map regions stay in world space: a root whose children are region cubes (not pickable).
@@ -242,7 +243,9 @@ public partial class ExampleScene
         // Left hand: the hand menu (shown while OpenMenu is held) and the map (while OpenMap is held).
         HandMenu = left.AddComponent<VRMenu>();
         var menu = ToolsUI<Canvas>("HandMenu", left.transform);
+        menu.transform.localPosition = new Vector3(0f, 0.1f, 0.1f);
         var map = ToolsUI<Canvas>("Map", left.transform);
+        map.transform.localPosition = new Vector3(0f, 0.3f, 0.1f);
         var mapImage = ToolsUI<MapInfo>("MapImage", map.transform);
         mapImage.GetComponent<Image>().material = Colored(Color.white);
         Set(HandMenu, "_menuObject", menu.gameObject);
@@ -250,10 +253,12 @@ public partial class ExampleScene
         Set(HandMenu, "_mapSearch", MapRegions);
         Set(HandMenu, "_vrCamera", VRCamera);
         Set(HandMenu, "_mapInfo", mapImage);
-        HandMenu._openMenu = SteamVR_Actions.default_OpenMenu;
-        HandMenu._openMap = SteamVR_Actions.default_OpenMap;
+        HandMenu._openMenu = SteamVR_Input.GetAction<SteamVR_Action_Boolean>("/actions/default/in/OpenMenu");
+        HandMenu._openMap = SteamVR_Input.GetAction<SteamVR_Action_Boolean>("/actions/default/in/OpenMap");
 
+        // Button rows 5 cm apart: measure modes, comparison figures, person preview.
         VRMeasurement = ToolsUI<MeasurementSelector>("MeasurementSelector", menu.transform);
+        VRMeasurement.transform.localPosition = new Vector3(0f, 0.1f, 0f);
         foreach (string button in new[] { "_length", "_lines", "_area", "_angle" })
         {
             Set(VRMeasurement, button, ToolsVRButton(button.TrimStart('_'), VRMeasurement.transform));
@@ -263,6 +268,7 @@ public partial class ExampleScene
         Set(compare3D, "_billboard", ToolsUI<Image>("Billboard", compare3D.transform).gameObject);
         Set(compare3D, "_floor", ToolsUI<Image>("Floor", compare3D.transform).gameObject);
         VRCompare = ToolsUI<CompareSelector>("CompareSelector", menu.transform);
+        VRCompare.transform.localPosition = new Vector3(0f, 0.05f, 0f);
         Set(VRCompare, "_comparePrefab", Prefab(compare3D));
         foreach (string button in new[] { "_woman", "_black", "_floor", "_sitting" })
         {
@@ -279,7 +285,10 @@ public partial class ExampleScene
         Set(VRPersonCompare, "_personReviewPrefab", PersonReviewPrefab);
         Set(VRPersonCompare, "_personReviewParent", PersonCanvas.gameObject);
         var compareBtn = ToolsVRButton("CompareBtn", VRPersonCompare.transform);
-        compareBtn.onClick.AddListener(VRPersonCompare.StartCompare); // Inspector OnClick entry
+        compareBtn.onClick.AddPersistentListener(VRPersonCompare, "StartCompare"); // Inspector OnClick entry
+        // The preview's menu, a row below: its stop button ends the preview.
+        personMenu.transform.localPosition = new Vector3(0f, -0.05f, 0f);
+        ToolsVRButton("StopBtn", personMenu.transform).onClick.AddPersistentListener(VRPersonCompare, "StopCompare"); // Inspector OnClick entry
         Set(HandMenu, "_compareObjectSelector", VRPersonCompare);
 
         RootScope.autoInjectGameObjects.Add(VRMeasurement.gameObject);
@@ -339,12 +348,18 @@ public partial class ExampleScene
         return style;
     }
 
-    /// <summary>A world-space VR button: UI layer, BoxCollider target for the laser pointer.</summary>
+    /// <summary>
+    /// A world-space VR button: UI layer, an 8 x 4 cm BoxCollider target for the laser pointer,
+    /// placed in its row 10 cm right of the sibling before it.
+    /// </summary>
     private static Button ToolsVRButton(string name, Transform parent)
     {
+        float x = -0.15f + 0.1f * parent.childCount;
         var button = ToolsButton(name, parent);
+        button.transform.localPosition = new Vector3(x, 0f, 0f);
         button.gameObject.layer = 5;
         button.gameObject.AddComponent<UIElement>();
+        button.GetComponent<BoxCollider>().size = new Vector3(0.08f, 0.04f, 0.01f);
         button.gameObject.AddComponent<VRButton>();
         return button;
     }

@@ -98,7 +98,12 @@ public partial class ExampleScene
         int model = (int)PsPlayController.ScrollViewTab.Model;
         CheckAll = UsersUI<CheckService>("CheckAll", Get<GameObject[]>(Play, "scrollViews")[model].transform);
         Set(CheckAll, "_toggle", CheckAll.gameObject.AddComponent<Toggle>());
+        Get<Toggle>(CheckAll, "_toggle").isOn = true; // every model row starts checked
         Set(CheckAll, "_content", Get<GameObject[]>(Play, "scrollViewContents")[model]);
+        // The model row prefab is the ModelCell that "check all" walks (its first toggle: visible).
+        var cell = RootScope._modelCheckBoxPrefab.gameObject.AddComponent<ModelCell>();
+        Set(cell, "_title", RootScope._modelCheckBoxPrefab.TitleText);
+        Set(cell, "_titleBtn", RootScope._modelCheckBoxPrefab.TitleBtn);
 
         // HUD: FPS counter (its button shows and hides it), compass, preset views.
         var fps = UsersUI<FpsDisplay>("FpsDisplay", Canvas);

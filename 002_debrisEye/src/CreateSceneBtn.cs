@@ -70,8 +70,8 @@ public class CreateSceneBtn : MonoBehaviour{
         _btn.onClick.AddListener(() => {
          // Clipping is stored as 1 or 0, matching SetScene.ClippingBool.
          int clippingBool = _jalsadexMgr.ClippingCheckBox.GetComponent<UnityEngine.UI.Toggle>().isOn?1:0;
-         float axisX = _jalsadexMgr.SliderX.GetComponentInChildren<Slider>().value;
-         float axisY = _jalsadexMgr.SliderY.GetComponentInChildren<Slider>().value;
+         float axisX = _jalsadexMgr.SliderX.GetComponentInChildren<Slider>(true).value;
+         float axisY = _jalsadexMgr.SliderY.GetComponentInChildren<Slider>(true).value;
          var unclippedModels = _psPlayController.GetUnclippedModels();
          var hideModels = _psPlayController.GetHideModels();
          var str = _inputFieldSaveAsName.text;

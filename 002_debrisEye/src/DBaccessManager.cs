@@ -411,9 +411,9 @@ public class DBaccessManager : MonoBehaviour
         var query = "INSERT INTO dose_pin(dose_id, average, max_value, min_value, prefix, unit, unit2, x, y, z, ox, oy, oz, color, name, pin_scale, visible)"+
                         " VALUES(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)";
         
-        // Seventeen values are passed in the order of the column list. The nullable doses go
-        // through the same GetStringOf conversion used by UpdateDose.
-        _dbManager.Execute(query, doseId, BaseScript.GetStringOf(doseAverage), BaseScript.GetStringOf(doseMax), BaseScript.GetStringOf(doseMin), dosePrefix,
+        // Seventeen values are passed in the order of the column list. An empty dose value is
+        // bound as NULL, as UpdateDose writes it.
+        _dbManager.Execute(query, doseId, doseAverage, doseMax, doseMin, dosePrefix,
                                     doseUnit, doseUnit2, pickInfoPos.x, pickInfoPos.y, pickInfoPos.z, offsetPos.x, offsetPos.y, offsetPos.z, colorType,
                                     name, sliderValue, visible?1:0);
     }

@@ -225,7 +225,8 @@ public class MemoComponent : MonoBehaviour
         // too.
         if (Path.GetFileName(name) != ""){
             if (File.Exists(name)){
-                Process.Start(name);
+                // Through the shell, as Unity's runtime does: the desktop opens it with its application.
+                Process.Start(new ProcessStartInfo(name) { UseShellExecute = true });
             }
         }
     }

@@ -67,9 +67,9 @@ public class PolygonController : MonoBehaviour
 
     public void CancelAddPolygon()
     {
-        // Unlike Clear, no new controller is made. Calls that use _vertexController need Init
-        // before the next use.
-        Destroy(_vertexController);
+        // Unlike Clear, no new controller is made, and the drawn outline goes with its object.
+        // Calls that use _vertexController need Init before the next use.
+        Destroy(_vertexController.gameObject);
         _vertexController = null;
     }
 

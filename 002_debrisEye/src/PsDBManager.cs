@@ -85,7 +85,7 @@ public class PinTableAccessor
   public float pin_scale { get; set; }
   public int visible { get; set; }
 }
-public class PolygonTableAccessor : MonoBehaviour
+public class PolygonTableAccessor
 {
   [PrimaryKey] public string polygon_id { get; set; }
   /// <summary>

@@ -360,8 +360,9 @@ public class PsPlayController : MonoBehaviour, IPsObject
             slider.SetValueWithoutNotify((float)psModel.Director.time);
         }
 
-        // Truncating time * fps gives the frame index. The same index selects the row of Time.csv.
-        var currentFrame = (int)(psModel.Director.time * fps);
+        // Time sits on frame boundaries, so rounding time * fps gives the frame index (a snapped
+        // float time can fall just short of it). The same index selects the row of Time.csv.
+        var currentFrame = Mathf.RoundToInt((float)(psModel.Director.time * fps));
         frameText.text = frameStyle == FrameStyle.Frame
             ? string.Format("Frame : {0:D4}", currentFrame)
             : "Time : " + times[Mathf.Min(currentFrame, times.Length - 1)].ToString("F" + timeNumDecimal);
@@ -1138,6 +1139,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
             SetClipping(model, true);
 
             var checkBoxUI = _modelCheckBoxFactory.Create(models[i], scrollViewContents[index].transform);
+            checkBoxUI.transform.SetSiblingIndex(siblingIndexes[index]++);
             // The content width becomes that of the widest checkbox row, so long names are not cut
             // off.
             ScrollPanelWidth = (int)Mathf.Max(checkBoxUI.PrefferdWidth(), ScrollPanelWidth);

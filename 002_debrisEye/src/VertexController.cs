@@ -423,7 +423,7 @@ public class Vertex : MonoBehaviour
                         // legs of 4 and 6 give a radius of 2.
                         float r = 0.5f * Mathf.Min(
                             Vector3.Distance(_edgeLine.Vertices[1], _edgeLine.Vertices[0]),
-                            Vector3.Distance(_edgeLine.Vertices[2], _edgeLine.Vertices[0])
+                            Vector3.Distance(_edgeLine.Vertices[2], _edgeLine.Vertices[1])
                         );
                         _arcLine.BuildArcLine(
                             _edgeLine.Vertices[1],

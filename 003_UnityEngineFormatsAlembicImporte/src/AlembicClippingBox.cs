@@ -15,5 +15,21 @@ namespace UnityEngine.Formats.Alembic.Importer
             get { return m_isReverseClip; }
             set { m_isReverseClip = value; }
         }
+
+        // The scene's clipping shaders read the active box from globals, as the points renderer
+        // passes it per draw: "worldToBoxMatrix" maps world space into the unscaled box space and
+        // "BoxScale" holds the box's half size. Without an active box, "BoxScale" goes back to
+        // PsPlayController's default, so that nothing is clipped.
+        void LateUpdate()
+        {
+            var transformMatrix = Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one);
+            Shader.SetGlobalMatrix("worldToBoxMatrix", transformMatrix.inverse);
+            Shader.SetGlobalVector("BoxScale", transform.lossyScale * 0.5f);
+        }
+
+        void OnDisable()
+        {
+            Shader.SetGlobalVector("BoxScale", Vector3.one * 100000000f);
+        }
     }
 }

@@ -1,14 +1,17 @@
 // Stand-in for SteamVR's SteamVR_Input registry (SteamVR Unity plugin, a device plugin not available here).
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
 
 namespace Valve.VR
 {
     /// <summary>
     /// The registry of action sets and actions. The generated SteamVR_Actions.PreInitialize fills
-    /// the arrays and calls the Preinitialize* steps, which index everything by path; the host's
-    /// part calls SteamVR_Actions.PreInitialize once at start-up (SteamVR does it when it loads), and
-    /// calling it again registers fresh actions with released buttons.
+    /// the arrays and calls the Preinitialize* steps, which index everything by path. As in SteamVR,
+    /// the static constructor finds PreInitialize by reflection and runs it (on first use); each
+    /// engine start (EngineLoop.Reset) runs it again, so a new run has fresh actions with released
+    /// buttons.
     /// </summary>
     public static class SteamVR_Input
     {
@@ -29,6 +32,26 @@ namespace Valve.VR
             new Dictionary<string, SteamVR_ActionSet>(StringComparer.OrdinalIgnoreCase);
         private static readonly Dictionary<string, SteamVR_Action> s_ActionsByPath =
             new Dictionary<string, SteamVR_Action>(StringComparer.OrdinalIgnoreCase);
+
+        static SteamVR_Input()
+        {
+            FindPreinitializeMethod();
+            EngineLoop.Started += FindPreinitializeMethod;
+        }
+
+        /// <summary>Runs PreInitialize of the first loaded Valve.VR.SteamVR_Actions, as SteamVR does.</summary>
+        private static void FindPreinitializeMethod()
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                MethodInfo method = assembly.GetType("Valve.VR.SteamVR_Actions")?.GetMethod("PreInitialize");
+                if (method != null)
+                {
+                    method.Invoke(null, null);
+                    return;
+                }
+            }
+        }
 
         /// <summary>Indexes actionSets by path, forgetting any earlier registration.</summary>
         public static void PreinitializeActionSetDictionaries()

@@ -266,11 +266,10 @@ namespace JALSADEX
 		//以下ビヘイビア内での操作-----------------------------------------------------------------------
 		private void SetDataFromDB()
 		{
-			// _frame points at the memo frame and then at the dose frame, so after loading it
-			// holds the dose frame, and memo colour buttons move that frame.
+			// _frame is the memo frame that the memo colour buttons move; the dose colour buttons
+			// move _doseFrame.
 			_frame = _memoFrame;
 			ReadPinDataFromDB();
-			_frame = _doseFrame;
 			ReadDoseDataFromDB();
 		}
 
@@ -492,8 +491,8 @@ namespace JALSADEX
 				SwitchDosePinDisplay(c.dose_display_num);
 				// A clipping value of 1 turns the checkbox on; any other value turns it off.
 				ClippingCheckBox.GetComponent<UnityEngine.UI.Toggle>().isOn = c.clipping == 1;
-				SliderX.GetComponentInChildren<UnityEngine.UI.Slider>().value = c.x_axis;
-				SliderY.GetComponentInChildren<UnityEngine.UI.Slider>().value = c.y_axis;
+				SliderX.GetComponentInChildren<UnityEngine.UI.Slider>(true).value = c.x_axis;
+				SliderY.GetComponentInChildren<UnityEngine.UI.Slider>(true).value = c.y_axis;
 				Camera.main.transform.position = new Vector3(c.px, c.py, c.pz);
 				Camera.main.transform.eulerAngles = new Vector3(c.rx, c.ry, c.rz);
 				// The stored hidden and unclipped model lists are JSON strings, converted before
@@ -545,11 +544,8 @@ namespace JALSADEX
 					PolygonTableAccessor polygon = dosePolygons[0];
 					List<Vector3> vertices = JsonToVertices.Convert(polygon.vertex).vertex;
 
-					Vector3 offset = dosePin.Offset;
-					
-					// Vertices are stored relative to the pin, so the pin's offset is added back
-					// when plotting them.
-					dosePin.PolygonController.VertexController.InitPlotVertexForPolygon(vertices.Select(v => v + offset).ToList());
+					// Vertices are stored in world coordinates, as they were plotted.
+					dosePin.PolygonController.VertexController.InitPlotVertexForPolygon(vertices);
 					SetDosePinPolygonVisibility(elem.dose_id, visibility);
 				}
 			}
@@ -792,9 +788,7 @@ namespace JALSADEX
 				_dosePinSwitchDisplayBtn.interactable = false;
 				_memoPinSwitchDisplayBtn.interactable = false;
 				_targetDosePin = null;
-				// This resets the memo colour, not _doseColorType. ResetDosePanelField has already
-				// set the dose colour back to 3.
-				_colorType = 0;
+				_doseColorType = 3;
 				ActivateDosePicker();
 			});
 		}
@@ -808,6 +802,7 @@ namespace JALSADEX
 			_picker.OnPickEndOneshot((pickInfo) =>
 			{
 				_doseAddPolygonBtn.interactable = true;
+				_doseOKBtn.interactable = true;
 				_latestPickInfo = pickInfo;
 				_tempProbe = _probe3DFactory.Create(_picker.transform.parent);
 				_tempProbe.SetPosition(pickInfo.Pos);
@@ -817,6 +812,7 @@ namespace JALSADEX
 				// currently holds.
 				var dose = _pinOfDoseFactory.Create(_tempProbe.GetPosition() + pDosePanelSetter.doseOffsetVector3,
 					Quaternion.identity, this._dosePinsParent.transform, _polygonParent.transform);
+				dose.Position = _tempProbe.GetPosition();
 				dose.Hide();
 				dose.SetId(Util.GetUUID());
 				SetDosePinScaleFunction(dose);
@@ -1085,7 +1081,7 @@ namespace JALSADEX
 					_targetDosePin.StartDrawPolygon();
 
 					iconController.SetIconImage(imageOfPolygonBtn);
-					_targetDosePin.PolygonController.SetAddMode(true);
+					_targetDosePin.PolygonController.SetAddMode(_inAddMode);
 					ActivatePolygonPicker();
 				}
 				else // 終了OKアイコンを押したとき
@@ -1279,19 +1275,8 @@ namespace JALSADEX
 				_doseUnit2Dropdown.value.ToString(),
 				_doseColorType, doseName, _doseSlider.value, true);
 
-			// SetPolygonToDB may already insert a polygon row when the controller is in add mode;
-			// the block below then inserts another row built from the same vertices, so one dose
-			// can end up with two polygon rows.
+			// Inserts the one polygon row when an outline was drawn.
 			SetPolygonToDB();
-
-			{
-				/// create vertices json from vector3 list
-				var converter = new JsonToVertices(_targetDosePin.PolygonController.VertexController.Vertices);
-				string jsonVertices = converter.ToVerticesJson();
-
-				/// save polygon to db
-				_dbAccessMgr.InsertPolygon(jsonVertices, assignedId);
-			}
 
 			_picker.SetPickable(false);
 
@@ -1605,9 +1590,11 @@ namespace JALSADEX
 				_memoEditPinBtn.image.color = Color.white;
 
 				///新規添付ファイルを削除
+				// A new attachment is copied only on OK, so only its name in the attach folder (the
+				// path the attach field shows) is removed; the file the user picked stays.
 				foreach(var thumbNailComponent in _memoScrollView.GetComponentsInChildren<ThumbnailComponent>())
 				{
-					string newFilePath = thumbNailComponent.filePath;
+					string newFilePath = Util.BuildAttachFolderPath(Path.GetFileName(thumbNailComponent.filePath));
 					bool isNewFile = thumbNailComponent.filePath0 == "";
 					bool isExistNewFile = File.Exists(newFilePath);
 
@@ -1665,7 +1652,7 @@ namespace JALSADEX
 		{
 			_doseCancelBtn.onClick.AddListener(() =>
 			{
-				PolygonController pc = _targetDosePin.PolygonController;
+				PolygonController pc = _targetDosePin?.PolygonController;
 				ResetDosePanelField();
 				SetMenuIntractible(true);
 				if (ExpandBtnFlg)
@@ -1707,7 +1694,7 @@ namespace JALSADEX
 					}
 
 					_targetDosePin.SetOffset(offsetPosDB);
-					pPinPanelSetter.SetPinOffsetUI(offsetPosDB);
+					pDosePanelSetter.SetDoseOffsetUI(offsetPosDB);
 					_targetDosePin.SetColorType(d.color);
 					_targetDosePin.PolygonController.CancelEditPolygon();
 
@@ -1730,7 +1717,7 @@ namespace JALSADEX
 				}
 				else
 				{
-					_targetDosePin.PolygonController.CancelAddPolygon();
+					_targetDosePin?.PolygonController.CancelAddPolygon();
 					if (_targetDosePin && _targetDosePin.PolygonController.GetVertexController())
 					{
 						var center = _targetDosePin.PolygonController.SetTrianglesToCenter();
@@ -1741,15 +1728,17 @@ namespace JALSADEX
 					}
 
 					_picker.SetPickable(false);
+					// Before any pick the one-shot is still waiting; after it the half-built pin
+					// and the temporary probe go with the add.
+					_picker.OnPickEndOneshot(null);
+					if (_targetDosePin) Destroy(_targetDosePin.gameObject);
+					if (_tempProbe) _tempProbe.Remove();
 					BaseScript.DeleteChildrenOf(_memosParent);
 					ResetPanelOfDose();
 				}
 				SetDosePinDisplay();
 				SetMemoPinDisplay();
 				SwitchPolygonBool(true);
-				// The vertex controller is detached after every cancel, so RequireDoseField has to
-				// reattach it on the next selection.
-				_targetDosePin.PolygonController.SetVertexControllerObject(null);
 				
 				_inAddMode = false;
 				_inEditMode = false;

@@ -35,7 +35,6 @@ namespace JALSADEX
         public void Init(Transform polygonParent)
         {
             _polygonController = _polygonControllerFactory.Create(polygonParent);
-            _polygonController.Init(polygonParent);
 
             // New dose pins start with colour type 3 until ConveyPinInfoTo applies the stored
             // colour.
@@ -71,6 +70,7 @@ namespace JALSADEX
         public void SetName(string s)
         {
             base.SetName(s);
+            name = s;
             // Keeps the polygon object's name matched to the pin so the two can be paired by name.
             _polygonController.name = s;
         }

@@ -43,7 +43,7 @@ namespace debrisEye
         {
             _cameraRig.SetActive(false);
             _unityCamera.SetActive(true);
-            _measurementCanvas.worldCamera = Camera.current;
+            _measurementCanvas.worldCamera = Camera.main;
             _modeSwitch.SetDesktopMode();
         }
         
@@ -68,7 +68,7 @@ namespace debrisEye
             _unityCamera.SetActive(false);
             // The rig starts where the desktop camera was, so the view does not jump.
             _cameraRig.transform.position = _unityCamera.transform.position;
-            _measurementCanvas.worldCamera = Camera.current;
+            _measurementCanvas.worldCamera = Camera.main;
             _modeSwitch.SetVRMode();
             _isXREnabled = true;
         }

@@ -144,9 +144,9 @@ namespace debrisEye
 
         /// <summary>
         /// MeshTopology.Lines reads the indices in pairs, one pair per segment. LENGTH, LINE_GUIDE
-        /// and ARC pair neighbours as (0,1), (2,3). ANGLE and AREA_GUIDE form one or two segments
-        /// meeting at point 1 and give null for other counts. POINT_LINE chains every neighbour,
-        /// and AREA also joins the last point back to 0.
+        /// and ARC pair neighbours as (0,1), (2,3), leaving out an odd last point. ANGLE and
+        /// AREA_GUIDE form one or two segments meeting at point 1 and give null for other counts.
+        /// POINT_LINE chains every neighbour, and AREA also joins the last point back to 0.
         /// </summary>
         int[] BuildIndices()
         {
@@ -156,7 +156,7 @@ namespace debrisEye
                 case MeasureController.MeasureMode.LENGTH:
                 case MeasureController.MeasureMode.LINE_GUIDE:
                 case MeasureController.MeasureMode.ARC:
-                    indexList = Enumerable.Range(0, _vertices.Count).ToArray();
+                    indexList = Enumerable.Range(0, _vertices.Count - _vertices.Count % 2).ToArray();
                     break;
                 case MeasureController.MeasureMode.ANGLE:
                 case MeasureController.MeasureMode.AREA_GUIDE:

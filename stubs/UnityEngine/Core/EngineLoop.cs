@@ -37,6 +37,12 @@ namespace UnityEngine
         /// <summary>Raised once per frame after Update (R3's frame provider hangs on it).</summary>
         public static event Action FrameUpdate;
 
+        /// <summary>
+        /// Raised at the end of Reset: a new run starts as the player does, so plugins that start
+        /// with the player start afresh (SteamVR's input registers its actions again).
+        /// </summary>
+        public static event Action Started;
+
         static EngineLoop()
         {
             InstallContext();
@@ -70,6 +76,7 @@ namespace UnityEngine
             Screen.height = 1080;
             Application.targetFrameRate = -1;
             Log.Clear();
+            Started?.Invoke();
         }
 
         /// <summary>Starts building a scene: Awake/OnEnable are held back until EndScene.</summary>

@@ -40,7 +40,10 @@ namespace UnityEngine
     /// <summary>Loads assets from &lt;Application.dataPath&gt;/Resources.</summary>
     public static class Resources
     {
-        /// <summary>The file Resources/&lt;path&gt;.&lt;any extension&gt;: images as Texture2D, anything else as TextAsset; null when missing.</summary>
+        /// <summary>
+        /// The file Resources/&lt;path&gt;.&lt;any extension&gt;, its name matched regardless of case as
+        /// Unity does: images as Texture2D, anything else as TextAsset; null when missing.
+        /// </summary>
         public static Object Load(string path)
         {
             string full = Path.Combine(Application.dataPath, "Resources", path);
@@ -49,10 +52,10 @@ namespace UnityEngine
             {
                 return null;
             }
-            foreach (var file in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
+            foreach (var file in Directory.GetFiles(dir))
             {
                 string ext = Path.GetExtension(file).ToLowerInvariant();
-                if (ext == ".meta" || Path.GetFileNameWithoutExtension(file) != Path.GetFileName(full))
+                if (ext == ".meta" || !string.Equals(Path.GetFileNameWithoutExtension(file), Path.GetFileName(full), System.StringComparison.OrdinalIgnoreCase))
                 {
                     continue;
                 }

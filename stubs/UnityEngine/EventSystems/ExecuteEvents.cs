@@ -18,6 +18,15 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } =
             (h, d) => h.OnPointerExit((PointerEventData)d);
 
+        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } =
+            (h, d) => h.OnBeginDrag((PointerEventData)d);
+
+        public static EventFunction<IDragHandler> dragHandler { get; } =
+            (h, d) => h.OnDrag((PointerEventData)d);
+
+        public static EventFunction<IEndDragHandler> endDragHandler { get; } =
+            (h, d) => h.OnEndDrag((PointerEventData)d);
+
         public static EventFunction<ISelectHandler> selectHandler { get; } =
             (h, d) => h.OnSelect(d);
 
