@@ -98,17 +98,15 @@ public class AlembicTests
         s.Click(F<Button>(s.Mgr, "_memoAddPinBtn"));
 
         s.Hover(plate.transform.position);
-        Near(onModel, s.PinPicker.GetPosition());
-        Assert.Equal(new Vector4(2f, 2f, 2f, 0f), Shader.GetGlobalVector("BoxScale"));
-
-        Open(s, PsPlayController.ScrollViewTab.Setting);
-        var clipping = s.Mgr.ClippingCheckBox.GetComponent<Toggle>();
-        s.Click(clipping);
-        s.Hover(plate.transform.position);
         Near(onPlate, s.PinPicker.GetPosition());
         Assert.Equal((Vector4)(Vector3.one * 1e8f), Shader.GetGlobalVector("BoxScale"));
 
-        s.Click(clipping);
+        Open(s, PsPlayController.ScrollViewTab.Setting);
+        s.Click(s.Mgr.ClippingCheckBox.GetComponent<Toggle>());
+        s.Hover(plate.transform.position);
+        Near(onModel, s.PinPicker.GetPosition());
+        Assert.Equal(new Vector4(2f, 2f, 2f, 0f), Shader.GetGlobalVector("BoxScale"));
+
         s.Click(Row<Toggle>(s, PsPlayController.ScrollViewTab.Setting, "ReverseClippingCheckBox"));
         s.Hover(plate.transform.position);
         Near(onPlate, s.PinPicker.GetPosition());

@@ -98,9 +98,6 @@ public class PlaybackTests
 
         var clipping = Row<Toggle>(scene, Setting, "ClippingCheckBox");
         scene.Click(clipping);
-        Assert.False(scene.ClippingBox.activeSelf);
-        Assert.False(Row<Slider>(scene, Setting, "ClippingSliderX").gameObject.activeInHierarchy);
-        scene.Click(clipping);
         Assert.True(scene.ClippingBox.activeSelf);
         scene.Click(Row<Toggle>(scene, Setting, "ReverseClippingCheckBox"));
         Assert.True(scene.ClippingBox.GetComponent<AlembicClippingBox>().IsReverseClip);
@@ -113,6 +110,9 @@ public class PlaybackTests
         scene.Type(typedY, "abc");
         Assert.Equal("-90.00", typedY.text);
         Assert.True(Quaternion.Angle(Quaternion.Euler(30f, -90f, 0f), scene.ClippingBox.transform.localRotation) < 0.01f);
+        scene.Click(clipping);
+        Assert.False(scene.ClippingBox.activeSelf);
+        Assert.False(Row<Slider>(scene, Setting, "ClippingSliderX").gameObject.activeInHierarchy);
 
         var mode = Ui(scene, "cameraModePullDown").GetComponent<Dropdown>();
         mode.value = 1;

@@ -20,6 +20,7 @@ public class SavedViewTests
         scene.Click(row.VisibleToggle);
         scene.Click(row.ClippingToggle);
         OpenTab(scene, PsPlayController.ScrollViewTab.Setting);
+        scene.Click(scene.Mgr.ClippingCheckBox.GetComponent<Toggle>());
         scene.Mgr.SliderX.GetComponentInChildren<Slider>().value = 30f;
 
         scene.Click(MenuButton(scene));
@@ -86,7 +87,7 @@ public class SavedViewTests
     public void RenamingUpdatesTheNameAndCurrentStatesButKeepsThePoseAndModels()
     {
         var scene = TestScene.Start();
-        scene.Sql(Insert, "c1", "front", 1f, 2f, -8f, 0f, 0f, 0f, 2, 2, 0, 0f, 0f, None, Debris);
+        scene.Sql(Insert, "c1", "front", 1f, 2f, -8f, 0f, 0f, 0f, 2, 2, 1, 0f, 0f, None, Debris);
         scene.Click(MenuButton(scene));
 
         scene.Click(ExampleScene.Get<Button>(Entries(scene)[0], "_renameBtn"));
@@ -95,7 +96,7 @@ public class SavedViewTests
         scene.Click(ExampleScene.Get<Button>(scene.CaptureDialog, "_btn"));
 
         var c = Assert.Single(scene.Db.SelectCapture());
-        Assert.Equal(("front door", 1f, -8f, 0, 1, Debris), (c.capture_name, c.px, c.pz, c.memo_display_num, c.clipping, c.hide_models));
+        Assert.Equal(("front door", 1f, -8f, 0, 0, Debris), (c.capture_name, c.px, c.pz, c.memo_display_num, c.clipping, c.hide_models));
         scene.Click(MenuButton(scene));
         Assert.Equal("front door", ExampleScene.Get<Text>(Entries(scene)[0], "_text").text);
         User.AssertCleanLog();

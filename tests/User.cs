@@ -65,6 +65,7 @@ public static class User
     /// <summary>Asserts that no script threw or logged an error.</summary>
     public static void AssertCleanLog()
     {
-        Assert.DoesNotContain(EngineLoop.Log, l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        var faults = EngineLoop.Log.FindAll(l => l.StartsWith("[Exception]") || l.StartsWith("[Error]"));
+        Assert.True(faults.Count == 0, string.Join("\n", faults));
     }
 }

@@ -19,7 +19,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<(Object obj, float time)> s_PendingDestroy = new List<(Object, float)>();
-        private static readonly LoopSynchronizationContext s_Context = new LoopSynchronizationContext();
+        private static LoopSynchronizationContext s_Context = new LoopSynchronizationContext();
         private static bool s_Building;
 
         /// <summary>Seconds per frame (fixed); Time.deltaTime takes this value.</summary>
@@ -65,7 +65,9 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_Coroutines.Clear();
             s_PendingDestroy.Clear();
-            s_Context.Clear();
+            // Work that a previous run's awaits post later goes to the old context and never runs.
+            s_Context = new LoopSynchronizationContext();
+            InstallContext();
             s_Building = false;
             DeltaTime = 1f / 60f;
             FrameCount = 0;
@@ -679,13 +681,6 @@ namespace UnityEngine
             public override void Send(SendOrPostCallback d, object state) => d(state);
 
             public override SynchronizationContext CreateCopy() => this;
-
-            public void Clear()
-            {
-                while (m_Queue.TryDequeue(out _))
-                {
-                }
-            }
 
             /// <summary>Runs the work queued before this call; work queued meanwhile waits a frame.</summary>
             public void RunPending()
