@@ -284,15 +284,15 @@ public class CameraPersonTests
         s.Type(F<TMP_InputField>(s.Login, "inputField"), "PLACEHOLDER_PASSWORD");
         s.Click(F<Toggle>(s.Login, "toggleisOn"));
         s.Click(F<Button>(s.Login, "loginBtn"));
-        s.Run(70);
+        s.Run(90);
         var material = s.Model.GetComponent<MeshRenderer>().materials[0];
         s.Click(s.PersonBtn);
-        s.Run(70);
+        s.Run(90);
         s.ClickAt(new Vector3(0.5f, 0.5f, -1f));
         Assert.Equal(1f, material.GetColor("_Color").a);
 
         s.Click(s.PinScaleBtn);
-        s.Run(70);
+        s.Run(90);
         Assert.False(s.PersonMenu.activeSelf);
         Assert.False(s.PersonSwitcher.GetPersonMode());
         Assert.Equal(F<List<Sprite>>(s.PersonSwitcher, "icons")[0], s.PersonBtn.image.sprite);

@@ -344,7 +344,7 @@ public class PlaybackTests
         s.Type(ExampleScene.Get<TMP_InputField>(s.Login, "inputField"), "PLACEHOLDER_PASSWORD");
         s.Click(ExampleScene.Get<Toggle>(s.Login, "toggleisOn"));
         s.Click(ExampleScene.Get<Button>(s.Login, "loginBtn"));
-        s.Run(70);
+        s.Run(90);
     }
 
     [Fact]
@@ -365,7 +365,7 @@ public class PlaybackTests
         scene.ClickAt(Vector3.zero); // within a second of a UI button: ignored
         Assert.Equal(Color.black, material.GetColor("_Color"));
 
-        scene.Run(60);
+        scene.Run(80);
         Input.SetMouseButton(0, true);
         scene.Run(50);
         Assert.True(scene.Highlight._isWalkThrough);

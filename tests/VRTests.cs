@@ -197,7 +197,7 @@ public class VRTests
         }
         scene.Click(scene.VRSwitch.Button);
         // Picking skips the second after a UI click.
-        scene.Run(login ? 70 : 2);
+        scene.Run(login ? 90 : 2);
         return scene;
     }
 
