@@ -73,12 +73,12 @@ public class DosePinTests
         s.Click(B(s, "_doseAddPolygonBtn"));
     }
 
-    /// <summary>A saved dose pin "stored" (average 1.5, kSv/h, colour 4, offset y 1, scale 0.5) with the Square outline, then a restart.</summary>
-    static ExampleScene Saved()
+    /// <summary>A saved dose pin "stored" (average 1.5, kSv/h, colour 4, offset (ox, oy, 0), scale 0.5) with the Square outline, then a restart.</summary>
+    static ExampleScene Saved(float ox = 0f, float oy = 1f)
     {
         var first = TestScene.Start(1);
         first.Sql("INSERT INTO dose_pin(dose_id, average, max_value, min_value, prefix, unit, unit2, x, y, z, ox, oy, oz, color, name, pin_scale, visible) VALUES(?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?, ?)",
-            "dose1", 1.5f, null, null, "1", "0", "0", 0f, 0f, -1f, 0f, 1f, 0f, 4, "stored", 0.5f, 1);
+            "dose1", 1.5f, null, null, "1", "0", "0", 0f, 0f, -1f, ox, oy, 0f, 4, "stored", 0.5f, 1);
         first.Sql("INSERT INTO polygon(polygon_id, vertex, dose_id) VALUES(?, ?, ?)", "poly1",
             new JsonToVertices(Square.ToList()).ToVerticesJson(), "dose1");
         return TestScene.Restart(first.DataPath);
@@ -148,7 +148,7 @@ public class DosePinTests
         Assert.Equal((1, 0, 0), (M<TMP_Dropdown>(s, "_dosePrefixDropdown").value, M<TMP_Dropdown>(s, "_doseUnitDropdown").value,
             M<TMP_Dropdown>(s, "_doseUnit2Dropdown").value));
         Assert.Equal(("0", "0", "-1"), (M<TMP_InputField>(s, "_dosePosX").text, M<TMP_InputField>(s, "_dosePosY").text, M<TMP_InputField>(s, "_dosePosZ").text));
-        Assert.Equal("1", M<TMP_InputField>(s, "_doseOffsetY").text);
+        Assert.Equal("1.000", M<TMP_InputField>(s, "_doseOffsetY").text);
         Assert.Equal(0.5f, M<Slider>(s, "_doseSlider").value);
         var area = B(s, "_doseAddPolygonBtn");
         Assert.Same(area.GetComponent<IconChanger>().ClearIcon, area.image.sprite);
@@ -183,6 +183,22 @@ public class DosePinTests
     }
 
     [Fact]
+    public void RenamingADosePinKeepsItsFractionalOffset()
+    {
+        var s = Saved(0.2f, 0.8f);
+        var pin = Select(s);
+        s.Click(B(s, "_doseEditPinBtn"));
+        s.Type(M<InputField>(s, "_doseNameInputField"), "renamed");
+        s.Click(B(s, "_doseOKBtn"));
+
+        User.AssertCleanLog();
+        var d = Assert.Single(Doses(s));
+        Assert.Equal("renamed", d.name);
+        Near(new Vector3(0.2f, 0.8f, 0f), new Vector3(d.ox, d.oy, d.oz));
+        Near(new Vector3(0.2f, 0.8f, -1f), pin.transform.position);
+    }
+
+    [Fact]
     public void CancelAnAddThenAnEdit()
     {
         var s = Saved();
@@ -209,7 +225,7 @@ public class DosePinTests
         Assert.False(s.Mgr.InEditMode);
         Assert.Equal("stored", Assert.Single(Doses(s)).name);
         Assert.Equal("stored", Text(s, "_doseNameInputField"));
-        Assert.Equal("1", M<TMP_InputField>(s, "_doseOffsetY").text);
+        Assert.Equal("1.000", M<TMP_InputField>(s, "_doseOffsetY").text);
         Assert.Equal("0.000", M<TMP_InputField>(s, "_memoOffsetY").text);
         Near(new Vector3(0f, 1f, -1f), pin.transform.position);
 

@@ -273,7 +273,7 @@ public class PlaybackTests
         User.AssertCleanLog();
     }
 
-    private static readonly Color Highlighted = new Color(0x6E / 255f, 0xD1 / 255f, 0xA7 / 255f, 0.5f);
+    internal static readonly Color Highlighted = new Color(0x6E / 255f, 0xD1 / 255f, 0xA7 / 255f, 0.5f);
 
     /// <summary>The scene restarted on a DB holding a memo pin (with a memo) and a dose pin.</summary>
     private static ExampleScene WithPins()

@@ -57,6 +57,28 @@ public class UserTests
     }
 
     [Fact]
+    public void ModelPickingStartsOnceLoggedInAfterAFailedClickOrThroughTheFieldAlone()
+    {
+        var scene = TestScene.Start();
+        var login = ExampleScene.Get<Button>(scene.Login, "loginBtn");
+        scene.Click(login);
+        scene.Type(ExampleScene.Get<TMP_InputField>(scene.Login, "inputField"), Pass);
+        scene.Click(ExampleScene.Get<Toggle>(scene.Login, "toggleisOn"));
+        scene.Click(login);
+        scene.Run(90);
+        scene.ClickAt(Vector3.zero);
+        Assert.Equal(PlaybackTests.Highlighted, scene.Model.GetComponent<MeshRenderer>().material.GetColor("_Color"));
+
+        scene = TestScene.Start();
+        scene.Click(ExampleScene.Get<Toggle>(scene.Login, "toggleisOn"));
+        scene.Type(ExampleScene.Get<TMP_InputField>(scene.Login, "inputField"), Pass);
+        scene.Run(90);
+        scene.ClickAt(Vector3.zero);
+        Assert.Equal(PlaybackTests.Highlighted, scene.Model.GetComponent<MeshRenderer>().material.GetColor("_Color"));
+        User.AssertCleanLog();
+    }
+
+    [Fact]
     public void TheTermsOfUseOpenAndCloseAndTheAgreementHintFollowsTheToggle()
     {
         var scene = TestScene.Start();

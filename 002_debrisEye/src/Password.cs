@@ -22,18 +22,16 @@ public class Password : MonoBehaviour
             OnInputFieldEndEdit();
         });
 
-        // ChangeHighLightMode runs on every click, whether or not the check passes.
         loginBtn.onClick.AddListener(() =>
         {
             OnInputFieldEndEdit();
-            _highlightMode.ChangeHighLightMode();
         });
     }
 
     /// <summary>
     /// The dropdown index selects a child of _userController, so both lists must stay in the same
     /// order. The UI is switched to that user before the check, and the panel hides only when the
-    /// text matches and the toggle is on.
+    /// text matches and the toggle is on; model highlighting starts then.
     /// </summary>
     void OnInputFieldEndEdit()
     {
@@ -44,6 +42,7 @@ public class Password : MonoBehaviour
         if (inputPass == password && toggleisOn.isOn == true)
         {
             this.gameObject.SetActive(false);
+            _highlightMode.StartHighLight();
         }
     }
 }

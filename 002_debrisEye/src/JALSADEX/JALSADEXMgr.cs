@@ -1887,11 +1887,7 @@ namespace JALSADEX
 				_doseUnit2Dropdown.value = Int32.Parse(d.unit2);
 				
 				_doseCurrentPos.GetComponent<PositionUIController>().SetPositionUI(d.x, d.y, d.z);
-				// The offset fields show rounded whole numbers; for example 2.6 shows as 3, and
-				// that is the value saved on the next OK.
-				_doseOffsetX.text = Math.Round(d.ox).ToString();
-				_doseOffsetY.text = Math.Round(d.oy).ToString();
-				_doseOffsetZ.text = Math.Round(d.oz).ToString();
+				pDosePanelSetter.SetDoseOffsetUI(new Vector3(d.ox, d.oy, d.oz));
 				_doseColorType = d.color;
 				_doseDeleteBtn.interactable = true;
 				// Built but never used.
