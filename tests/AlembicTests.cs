@@ -75,8 +75,8 @@ public class AlembicTests
         Assert.Equal((1f, 0f, 1f), (p.GetFloat("coloringType"), p.GetFloat("widthType"), p.GetFloat("clipping")));
         Assert.Equal(new Vector4(0f, 1f, 0f, 0f), p.GetVector("fieldRange"));
         Assert.Equal(F<Texture2D>(s.Points, "m_defaultColorMap"), p.GetTexture("colorMap"));
-        Near(Vector3.zero, p.GetMatrix("worldToBoxMatrix").MultiplyPoint(box.position));
-        Near(Vector3.forward, p.GetMatrix("worldToBoxMatrix").MultiplyPoint(box.position + box.forward));
+        Near(Vector3.zero, p.GetMatrix("worldToBoxMatrix").MultiplyPoint3x4(box.position));
+        Near(Vector3.forward, p.GetMatrix("worldToBoxMatrix").MultiplyPoint3x4(box.position + box.forward));
         Assert.Equal(new Vector4(1f, 2f, 3f, 0f), p.GetVector("boxScale"));
         // The scene's shaders get the same box through the globals.
         Assert.Equal(new Vector4(1f, 2f, 3f, 0f), Shader.GetGlobalVector("BoxScale"));

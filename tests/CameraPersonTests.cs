@@ -19,12 +19,12 @@ public class CameraPersonTests
     /// <summary>Drags the mouse by (dx, dy) pixels with a button held, keys held too.</summary>
     static void Drag(ExampleScene s, int button, float dx, float dy, params KeyCode[] keys)
     {
-        Input.SetMousePosition(new Vector3(900f, 500f));
+        Input.SetMousePosition(new Vector3(900f, 500f, 0f));
         s.Run(1);
         foreach (var k in keys) Input.SetKey(k, true);
         Input.SetMouseButton(button, true);
         s.Run(1);
-        Input.SetMousePosition(new Vector3(900f + dx, 500f + dy));
+        Input.SetMousePosition(new Vector3(900f + dx, 500f + dy, 0f));
         s.Run(1);
         Input.SetMouseButton(button, false);
         foreach (var k in keys) Input.SetKey(k, false);
@@ -45,7 +45,7 @@ public class CameraPersonTests
         Assert.Equal(8f, (Cam(s).position - pivot).magnitude, 3);
         var before = Cam(s).position;
         Drag(s, 2, 50f, 0f, KeyCode.LeftAlt);
-        Near(-Cam(s).right * 0.8f, Cam(s).position - before);
+        Near(Cam(s).right * -0.8f, Cam(s).position - before);
         before = Cam(s).position;
         Drag(s, 0, 100f, 0f);
         Assert.Equal(before, Cam(s).position);
@@ -57,9 +57,9 @@ public class CameraPersonTests
     {
         var s = TestScene.Start();
         var walk = s.WalkThrough.GetComponent<Button>();
-        Input.SetMousePosition(new Vector3(900f, 500f));
+        Input.SetMousePosition(new Vector3(900f, 500f, 0f));
         s.Click(walk);
-        Input.SetMousePosition(new Vector3(950f, 500f));
+        Input.SetMousePosition(new Vector3(950f, 500f, 0f));
         s.Run(1);
         Assert.Equal(10f, Cam(s).eulerAngles.y, 3);
         var before = Cam(s).position;
@@ -71,7 +71,7 @@ public class CameraPersonTests
         // The release ends walk-through; two more clicks turn it on and off.
         s.Click(walk);
         s.Click(walk);
-        Input.SetMousePosition(new Vector3(1000f, 500f));
+        Input.SetMousePosition(new Vector3(1000f, 500f, 0f));
         s.Run(2);
         Assert.Equal(10f, Cam(s).eulerAngles.y, 3);
         User.AssertCleanLog();

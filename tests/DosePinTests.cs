@@ -211,7 +211,7 @@ public class DosePinTests
         Assert.Single(Doses(s));
         Assert.Single(Polygons(s));
         // The half-built pin, its outline and the yellow probe are gone.
-        Assert.Single(s.DosePinsParent.GetComponentsInChildren<PinOfDose>(true));
+        Assert.Single(s.DosePinsParent.gameObject.GetComponentsInChildren<PinOfDose>(true));
         Assert.Single(s.PolygonParent.GetComponentsInChildren<MeshFilter>(true), f => f.GetComponent<Polygon>() && f.sharedMesh.vertexCount > 0);
         Assert.True(M<Probe3D>(s, "_tempProbe") == null);
 
@@ -254,7 +254,7 @@ public class DosePinTests
         s.ClickAt(Picked);
         User.AssertCleanLog();
         Assert.True(B(s, "_memoOKBtn").interactable);
-        Assert.Empty(s.DosePinsParent.GetComponentsInChildren<PinOfDose>(true));
+        Assert.Empty(s.DosePinsParent.gameObject.GetComponentsInChildren<PinOfDose>(true));
     }
 
     [Fact]

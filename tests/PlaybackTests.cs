@@ -109,7 +109,7 @@ public class PlaybackTests
         Assert.Equal(-90f, Row<Slider>(scene, Setting, "ClippingSliderY").value);
         scene.Type(typedY, "abc");
         Assert.Equal("-90.00", typedY.text);
-        Assert.True(Quaternion.Angle(Quaternion.Euler(30f, -90f, 0f), scene.ClippingBox.transform.localRotation) < 0.01f);
+        Assert.True(Vector3.Distance(new Vector3(30f, 270f, 0f), scene.ClippingBox.transform.localEulerAngles) < 0.01f);
         scene.Click(clipping);
         Assert.False(scene.ClippingBox.activeSelf);
         Assert.False(Row<Slider>(scene, Setting, "ClippingSliderX").gameObject.activeInHierarchy);
@@ -153,12 +153,12 @@ public class PlaybackTests
         Assert.Equal(new Vector2(0.25f, 1f), scene.Points.fields[1].range);
         Assert.Same(scene.Points.fields[1].colorMap, bar.transform.Find("Bar").GetComponent<RawImage>().texture);
 
-        var pointer = new PointerEventData(EventSystem.current) { position = (Vector2)bar.transform.position + new Vector2(5f, 30f) };
+        var pointer = new PointerEventData(EventSystem.current) { position = bar.transform.position + new Vector3(5f, 30f, 0f) };
         ExecuteEvents.Execute(bar.gameObject, pointer, ExecuteEvents.beginDragHandler);
-        pointer.position += new Vector2(100f, 50f);
+        pointer.position = (Vector3)pointer.position + new Vector3(100f, 50f, 0f);
         ExecuteEvents.Execute(bar.gameObject, pointer, ExecuteEvents.dragHandler);
         Assert.Equal(new Vector3(100f, 50f, 0f), bar.transform.position);
-        pointer.position = (Vector2)bar.transform.position + new Vector2(5f, 295f);
+        pointer.position = bar.transform.position + new Vector3(5f, 295f, 0f);
         ExecuteEvents.Execute(bar.gameObject, pointer, ExecuteEvents.beginDragHandler);
         pointer.delta = new Vector2(0f, 60f);
         ExecuteEvents.Execute(bar.gameObject, pointer, ExecuteEvents.dragHandler);

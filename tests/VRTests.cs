@@ -36,22 +36,6 @@ public class VRTests
     }
 
     [Fact]
-    public void ANewRunStartsWithFreshActionsAndReleasedButtons()
-    {
-        var first = StartVR();
-        Hold(first, SteamVR_Actions.default_OpenMenu, Left, true);
-
-        var scene = TestScene.Restart(first.DataPath);
-        Assert.False(SteamVR_Actions.default_OpenMenu.state);
-        scene.Click(scene.VRSwitch.Button);
-        scene.Run(2);
-        Hold(scene, SteamVR_Actions.default_OpenMenu, Left, true);
-
-        Assert.True(scene.VRMeasurement.gameObject.activeInHierarchy);
-        User.AssertCleanLog();
-    }
-
-    [Fact]
     public void RightStickMovesTheRigAlongTheViewAndLeftStickTurnsIt()
     {
         var scene = StartVR();

@@ -8,13 +8,8 @@ namespace SFB
     /// <summary>A named group of file extensions shown in the dialog's filter list.</summary>
     public struct ExtensionFilter
     {
-        public string Name;
-        public string[] Extensions;
-
         public ExtensionFilter(string filterName, params string[] filterExtensions)
         {
-            Name = filterName;
-            Extensions = filterExtensions;
         }
     }
 

@@ -18,10 +18,8 @@ namespace SimpleSQL
         /// <summary>Where the database file is looked for.</summary>
         public enum OverridePathMode
         {
-            /// <summary>The file lies in Application.dataPath.</summary>
-            Default,
-            /// <summary>The file lies in overrideBasePath.</summary>
-            AbsolutePath
+            /// <summary>The file lies in overrideBasePath (otherwise in Application.dataPath).</summary>
+            AbsolutePath = 1
         }
 
         public OverridePathMode overridePathMode;

@@ -7,13 +7,11 @@ namespace Valve.VR
     /// <summary>An action that reads input from a device.</summary>
     public interface ISteamVR_Action_In
     {
-        string fullPath { get; }
     }
 
     /// <summary>An action that sends output (haptics) to a device.</summary>
     public interface ISteamVR_Action_Out
     {
-        string fullPath { get; }
     }
 
     /// <summary>

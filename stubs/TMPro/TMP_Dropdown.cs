@@ -17,22 +17,8 @@ namespace TMPro
         [Serializable]
         public class OptionData
         {
-            [SerializeField]
-            private string m_Text;
-
-            public OptionData()
-            {
-            }
-
             public OptionData(string text)
             {
-                m_Text = text;
-            }
-
-            public string text
-            {
-                get => m_Text;
-                set => m_Text = value;
             }
         }
 
@@ -55,12 +41,6 @@ namespace TMPro
         {
             get => m_Options;
             set => m_Options = value;
-        }
-
-        public DropdownEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
         }
 
         public int value

@@ -8,7 +8,5 @@ namespace VContainer
         Transient,
         /// <summary>One instance for the container that holds the registration.</summary>
         Singleton,
-        /// <summary>One instance per scope; here the same as Singleton in the registering scope.</summary>
-        Scoped,
     }
 }

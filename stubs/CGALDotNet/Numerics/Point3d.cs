@@ -5,13 +5,8 @@ namespace CGALDotNetGeometry.Numerics
     /// <summary>A 3D point of doubles.</summary>
     public struct Point3d
     {
-        public double x, y, z;
-
         public Point3d(double x, double y, double z)
         {
-            this.x = x;
-            this.y = y;
-            this.z = z;
         }
     }
 }

@@ -29,12 +29,6 @@ namespace CGALDotNet.Polygons
 
         public bool IsCounterClockwise => SignedArea > 0;
 
-        /// <summary>Reverses the point order, which flips the orientation.</summary>
-        public void Reverse()
-        {
-            Array.Reverse(Points);
-        }
-
         /// <summary>Copies the first count points into points.</summary>
         public void GetPoints(Point2d[] points, int count)
         {

@@ -1,4 +1,4 @@
-// Stand-in for CGALDotNet's PolygonWithHoles2 and PolygonWithHoles2<K> (CGALDotNet, not available here).
+// Stand-in for CGALDotNet's PolygonWithHoles2 (CGALDotNet, not available here).
 
 using System.Collections.Generic;
 using CGALDotNetGeometry.Numerics;
@@ -57,16 +57,6 @@ namespace CGALDotNet.Polygons
             for (int i = 0; i < points.Length; i++) ring[i] = new Coordinate(points[i].x, points[i].y);
             ring[points.Length] = ring[0];
             return ring;
-        }
-    }
-
-    /// <summary>A polygon with holes in kernel K.</summary>
-    public sealed class PolygonWithHoles2<K> : PolygonWithHoles2 where K : CGALKernel, new()
-    {
-        public PolygonWithHoles2(Polygon2<K> boundary, params Polygon2<K>[] holes)
-        {
-            Boundary = (Point2d[])boundary.Points.Clone();
-            foreach (Polygon2<K> hole in holes) Holes.Add((Point2d[])hole.Points.Clone());
         }
     }
 }

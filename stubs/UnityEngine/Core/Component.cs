@@ -1,5 +1,4 @@
 // Stand-in for UnityEngine.Component and Behaviour (Unity engine, not rebuilt here).
-using System;
 
 namespace UnityEngine
 {
@@ -36,11 +35,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-
         public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
-
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>(false);
 
@@ -48,11 +43,7 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>(false);
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>(false);
-
-        public T GetComponentInParent<T>(bool includeInactive) => m_GameObject.GetComponentInParent<T>(includeInactive);
     }
 
     /// <summary>A component that can be enabled or disabled.</summary>

@@ -31,9 +31,6 @@ namespace UnityEngine
         /// <summary>Every Debug.Log*/print line and every caught script exception.</summary>
         public static List<string> Log { get; } = new List<string>();
 
-        /// <summary>When true, log lines are also written to the console.</summary>
-        public static bool EchoLog { get; set; }
-
         /// <summary>Raised once per frame after Update (R3's frame provider hangs on it).</summary>
         public static event Action FrameUpdate;
 
@@ -176,26 +173,13 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Runs the given number of frames.</summary>
-        public static void Run(int frames)
-        {
-            for (int i = 0; i < frames; i++)
-            {
-                Step();
-            }
-        }
-
-        /// <summary>Appends one line to the engine log (and the console when EchoLog is set).</summary>
+        /// <summary>Appends one line to the engine log.</summary>
         public static void WriteLog(string line)
         {
             Log.Add(line);
-            if (EchoLog)
-            {
-                Console.WriteLine(line);
-            }
         }
 
-        /// <summary>Logs an exception as "[Exception] Type: message" (stack trace only on the console).</summary>
+        /// <summary>Logs an exception as "[Exception] Type: message".</summary>
         public static void LogException(Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null)
@@ -203,10 +187,6 @@ namespace UnityEngine
                 e = e.InnerException;
             }
             Log.Add("[Exception] " + e.GetType().Name + ": " + e.Message);
-            if (EchoLog)
-            {
-                Console.WriteLine("[Exception] " + e);
-            }
         }
 
         private static void InstallContext()

@@ -14,20 +14,8 @@ namespace UnityEngine
         internal bool m_IsAsset;
         private string m_Tag = "Untagged";
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, false, true)
         {
-        }
-
-        public GameObject(string name, params Type[] components) : this(name, false, true)
-        {
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
         }
 
         /// <summary>Builds the object; register = false leaves it out of the scene (used while cloning).</summary>

@@ -20,9 +20,7 @@ namespace UnityEngine
     {
         private const int MaxDepth = 10;
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-
-        public static string ToJson(object obj, bool prettyPrint)
+        public static string ToJson(object obj)
         {
             if (obj == null)
             {
@@ -31,8 +29,6 @@ namespace UnityEngine
             using var stream = new MemoryStream();
             var options = new JsonWriterOptions
             {
-                Indented = prettyPrint,
-                IndentSize = 4,
                 Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping
             };
             using (var writer = new Utf8JsonWriter(stream, options))

@@ -44,8 +44,6 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => EngineLoop.StopCoroutine(routine);
 
-        public void StopAllCoroutines() => EngineLoop.StopAllCoroutines(this);
-
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -9,10 +9,6 @@ namespace UnityEngine
     {
         private readonly byte[] m_Bytes;
 
-        public TextAsset() : this("")
-        {
-        }
-
         public TextAsset(string text)
         {
             m_Bytes = Encoding.UTF8.GetBytes(text ?? "");
@@ -31,8 +27,6 @@ namespace UnityEngine
                 return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
             }
         }
-
-        public byte[] bytes => m_Bytes;
 
         public override string ToString() => text;
     }
@@ -76,7 +70,5 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
     }
 }

@@ -7,13 +7,9 @@ namespace UnityEngine
         internal static float s_Time;
         internal static float s_DeltaTime = 1f / 60f;
 
-        public static float time => s_Time;
-
         public static float deltaTime => s_DeltaTime;
 
         /// <summary>Engine time as well, so runs are deterministic.</summary>
         public static float realtimeSinceStartup => s_Time;
-
-        public static int frameCount => EngineLoop.FrameCount;
     }
 }

@@ -23,12 +23,6 @@ namespace UnityEngine
             set => m_LocalPosition = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => m_LocalRotation;
-            set => m_LocalRotation = value;
-        }
-
         public Vector3 localScale
         {
             get => m_LocalScale;
@@ -114,8 +108,6 @@ namespace UnityEngine
         public int childCount => m_Children.Count;
 
         public Transform GetChild(int index) => m_Children[index];
-
-        public void SetParent(Transform parent) => SetParent(parent, true);
 
         /// <summary>Moves under parent (last sibling); with worldPositionStays the world pose is kept.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)

@@ -24,9 +24,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IDragHandler> dragHandler { get; } =
             (h, d) => h.OnDrag((PointerEventData)d);
 
-        public static EventFunction<IEndDragHandler> endDragHandler { get; } =
-            (h, d) => h.OnEndDrag((PointerEventData)d);
-
         public static EventFunction<ISelectHandler> selectHandler { get; } =
             (h, d) => h.OnSelect(d);
 

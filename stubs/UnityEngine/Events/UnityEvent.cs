@@ -93,8 +93,6 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) => AddCall(call);
 
-        public void RemoveListener(UnityAction<T0> call) => RemoveCall(call);
-
         /// <summary>Calls every listener in the order they were added.</summary>
         public void Invoke(T0 arg0)
         {

@@ -12,16 +12,7 @@ namespace UnityEngine
         public float m02, m12, m22, m32;
         public float m03, m13, m23, m33;
 
-        public Matrix4x4(Vector4 column0, Vector4 column1, Vector4 column2, Vector4 column3)
-        {
-            m00 = column0.x; m10 = column0.y; m20 = column0.z; m30 = column0.w;
-            m01 = column1.x; m11 = column1.y; m21 = column1.z; m31 = column1.w;
-            m02 = column2.x; m12 = column2.y; m22 = column2.z; m32 = column2.w;
-            m03 = column3.x; m13 = column3.y; m23 = column3.z; m33 = column3.w;
-        }
-
         public static Matrix4x4 zero => new Matrix4x4();
-        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
 
         public float this[int row, int column]
         {
@@ -66,62 +57,8 @@ namespace UnityEngine
         }
 
         public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-        public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-
-        public void SetColumn(int index, Vector4 column)
-        {
-            this[0, index] = column.x;
-            this[1, index] = column.y;
-            this[2, index] = column.z;
-            this[3, index] = column.w;
-        }
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
 
         public Vector3 GetPosition() => new Vector3(m03, m13, m23);
-
-        /// <summary>Rotation part (scale removed from the columns).</summary>
-        public Quaternion rotation
-        {
-            get
-            {
-                Vector3 c0 = ((Vector3)GetColumn(0)).normalized;
-                Vector3 c1 = ((Vector3)GetColumn(1)).normalized;
-                Vector3 c2 = ((Vector3)GetColumn(2)).normalized;
-                if (Vector3.Dot(Vector3.Cross(c0, c1), c2) < 0f) c0 = -c0;
-                return Quaternion.FromBasis(c0, c1, c2);
-            }
-        }
-
-        /// <summary>Scale as the lengths of the first three columns (x negative for a mirrored matrix).</summary>
-        public Vector3 lossyScale
-        {
-            get
-            {
-                Vector3 c0 = GetColumn(0), c1 = GetColumn(1), c2 = GetColumn(2);
-                float sx = c0.magnitude;
-                if (Vector3.Dot(Vector3.Cross(c0, c1), c2) < 0f) sx = -sx;
-                return new Vector3(sx, c1.magnitude, c2.magnitude);
-            }
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                var t = new Matrix4x4();
-                for (int r = 0; r < 4; r++)
-                    for (int c = 0; c < 4; c++)
-                        t[r, c] = this[c, r];
-                return t;
-            }
-        }
 
         public float determinant
         {
@@ -187,21 +124,6 @@ namespace UnityEngine
             return m;
         }
 
-        public static Matrix4x4 Translate(Vector3 vector)
-        {
-            Matrix4x4 m = identity;
-            m.m03 = vector.x;
-            m.m13 = vector.y;
-            m.m23 = vector.z;
-            return m;
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            var m = new Matrix4x4 { m00 = vector.x, m11 = vector.y, m22 = vector.z, m33 = 1f };
-            return m;
-        }
-
         public static Matrix4x4 Rotate(Quaternion q)
         {
             float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
@@ -216,46 +138,6 @@ namespace UnityEngine
                 m33 = 1f
             };
             return m;
-        }
-
-        /// <summary>OpenGL-style perspective projection (fov in degrees, vertical; clip z in -1..1).</summary>
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
-        {
-            float f = 1f / MathF.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            return new Matrix4x4
-            {
-                m00 = f / aspect,
-                m11 = f,
-                m22 = (zFar + zNear) / (zNear - zFar),
-                m23 = 2f * zFar * zNear / (zNear - zFar),
-                m32 = -1f
-            };
-        }
-
-        /// <summary>OpenGL-style orthographic projection (clip z in -1..1).</summary>
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
-        {
-            return new Matrix4x4
-            {
-                m00 = 2f / (right - left),
-                m03 = -(right + left) / (right - left),
-                m11 = 2f / (top - bottom),
-                m13 = -(top + bottom) / (top - bottom),
-                m22 = -2f / (zFar - zNear),
-                m23 = -(zFar + zNear) / (zFar - zNear),
-                m33 = 1f
-            };
-        }
-
-        /// <summary>Transforms a point with the full matrix, dividing by w.</summary>
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-            float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-            float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            w = 1f / w;
-            return new Vector3(x * w, y * w, z * w);
         }
 
         /// <summary>Transforms a point by the affine 3x4 part (no projective divide).</summary>
@@ -287,9 +169,6 @@ namespace UnityEngine
                 m.m10 * v.x + m.m11 * v.y + m.m12 * v.z + m.m13 * v.w,
                 m.m20 * v.x + m.m21 * v.y + m.m22 * v.z + m.m23 * v.w,
                 m.m30 * v.x + m.m31 * v.y + m.m32 * v.z + m.m33 * v.w);
-
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b) => a.Equals(b);
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b) => !a.Equals(b);
 
         public bool Equals(Matrix4x4 other)
         {

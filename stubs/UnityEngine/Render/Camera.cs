@@ -24,8 +24,6 @@ namespace UnityEngine
         /// <summary>Render order; cameras with a lower depth render first.</summary>
         public float depth { get; set; }
 
-        public int cullingMask { get; set; } = -1;
-
         public int pixelWidth => Screen.width;
 
         public int pixelHeight => Screen.height;
@@ -52,30 +50,9 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>The camera being rendered; null outside rendering (see RenderPipelineManager.RenderFrame).</summary>
-        public static Camera current { get; internal set; }
-
         /// <summary>Every enabled camera on an active GameObject, in render order (by depth).</summary>
         public static Camera[] allCameras =>
             Object.FindObjectsOfType<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray();
-
-        /// <summary>OpenGL-style projection built from the camera's settings.</summary>
-        public Matrix4x4 projectionMatrix
-        {
-            get
-            {
-                if (orthographic)
-                {
-                    float h = orthographicSize;
-                    return Matrix4x4.Ortho(-h * aspect, h * aspect, -h, h, nearClipPlane, farClipPlane);
-                }
-                return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-            }
-        }
-
-        /// <summary>World to camera space; camera space looks down -Z as in OpenGL.</summary>
-        public Matrix4x4 worldToCameraMatrix =>
-            Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse;
 
         /// <summary>Viewport point (0..1 from bottom-left); z is the distance along the view axis.</summary>
         public Vector3 WorldToViewportPoint(Vector3 position)

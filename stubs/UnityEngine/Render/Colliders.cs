@@ -107,11 +107,7 @@ namespace UnityEngine
             {
                 return false;
             }
-            // The world normal of a local face is the matching row of the inverse (inverse transpose).
-            float sign = d[axis] > 0f ? -1f : 1f;
-            Vector4 row = toLocal.GetRow(axis);
-            Vector3 normal = (new Vector3(row.x, row.y, row.z) * sign).normalized;
-            hit = new RaycastHit(origin + direction * tEnter, normal, tEnter, this);
+            hit = new RaycastHit(origin + direction * tEnter, tEnter, this);
             return true;
         }
     }
@@ -164,7 +160,7 @@ namespace UnityEngine
                 {
                     best = t;
                     found = true;
-                    hit = new RaycastHit(origin + direction * t, Vector3.Cross(b - a, c - a).normalized, t, this);
+                    hit = new RaycastHit(origin + direction * t, t, this);
                 }
             }
             return found;

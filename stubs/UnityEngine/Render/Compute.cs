@@ -11,7 +11,7 @@ namespace UnityEngine
         IndirectArguments = 256
     }
 
-    /// <summary>A GPU buffer stand-in: count, stride and a copy of the last data set.</summary>
+    /// <summary>A GPU buffer stand-in: count and a copy of the last data set.</summary>
     public sealed class ComputeBuffer
     {
         internal Array m_Data;
@@ -23,15 +23,9 @@ namespace UnityEngine
         public ComputeBuffer(int count, int stride, ComputeBufferType type)
         {
             this.count = count;
-            this.stride = stride;
-            this.type = type;
         }
 
         public int count { get; }
-
-        public int stride { get; }
-
-        internal ComputeBufferType type { get; }
 
         public void SetData(Array data) => m_Data = (Array)data.Clone();
 
@@ -53,7 +47,6 @@ namespace UnityEngine
             public string Kernel;
             public int ThreadGroupsX;
             public int ThreadGroupsY;
-            public int ThreadGroupsZ;
         }
 
         private readonly List<(string name, uint x, uint y, uint z)> m_Kernels = new List<(string, uint, uint, uint)>();
@@ -105,8 +98,7 @@ namespace UnityEngine
             {
                 Kernel = m_Kernels[kernelIndex].name,
                 ThreadGroupsX = threadGroupsX,
-                ThreadGroupsY = threadGroupsY,
-                ThreadGroupsZ = threadGroupsZ
+                ThreadGroupsY = threadGroupsY
             });
         }
     }

@@ -81,8 +81,6 @@ namespace UnityEngine
 
         public void SetInt(string name, int value) => m_Properties.Set(name, (float)value);
 
-        public int GetInt(string name) => (int)m_Properties.Get<float>(name);
-
         public void SetColor(string name, Color value) => m_Properties.SetColor(name, value);
 
         public Color GetColor(string name) => m_Properties.GetColor(name);
@@ -95,25 +93,14 @@ namespace UnityEngine
 
         public Texture GetTexture(string name) => m_Properties.Get<Texture>(name);
 
-        public void SetMatrix(string name, Matrix4x4 value) => m_Properties.Set(name, value);
-
-        public Matrix4x4 GetMatrix(string name) => m_Properties.Get<Matrix4x4>(name);
-
-        public void SetBuffer(string name, ComputeBuffer value) => m_Properties.Set(name, value);
-
         /// <summary>Makes this the material of the next GL primitives; always succeeds.</summary>
-        public bool SetPass(int pass)
-        {
-            GL.s_Material = this;
-            return true;
-        }
+        public bool SetPass(int pass) => true;
     }
 
     /// <summary>A shader known by name, plus the global shader properties.</summary>
     public sealed class Shader : Object
     {
         private static readonly Dictionary<string, Shader> s_Found = new Dictionary<string, Shader>();
-        private static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         private static readonly PropertyValues s_Globals = new PropertyValues();
 
         private Shader(string name)
@@ -132,24 +119,9 @@ namespace UnityEngine
             return shader;
         }
 
-        /// <summary>A unique id per property name.</summary>
-        public static int PropertyToID(string name)
-        {
-            if (!s_Ids.TryGetValue(name, out int id))
-            {
-                id = s_Ids.Count + 1;
-                s_Ids[name] = id;
-            }
-            return id;
-        }
-
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals.Set(name, value);
 
         public static Vector4 GetGlobalVector(string name) => s_Globals.Get<Vector4>(name);
-
-        public static void SetGlobalFloat(string name, float value) => s_Globals.Set(name, value);
-
-        public static float GetGlobalFloat(string name) => s_Globals.Get<float>(name);
 
         public static void SetGlobalMatrix(string name, Matrix4x4 value) => s_Globals.Set(name, value);
 

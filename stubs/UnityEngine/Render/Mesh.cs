@@ -10,7 +10,6 @@ namespace UnityEngine
         Triangles = 0,
         Quads = 2,
         Lines = 3,
-        LineStrip = 4,
         Points = 5
     }
 
@@ -49,12 +48,6 @@ namespace UnityEngine
             set => SetVertices(value);
         }
 
-        public Vector3[] normals
-        {
-            get => (Vector3[])m_Normals.Clone();
-            set => m_Normals = (Vector3[])value.Clone();
-        }
-
         /// <summary>Indices of every triangle submesh, in submesh order; setting leaves one submesh.</summary>
         public int[] triangles
         {
@@ -76,22 +69,6 @@ namespace UnityEngine
                 {
                     m_SubMeshes = new List<SubMesh> { new SubMesh { Indices = (int[])value.Clone(), Topology = MeshTopology.Triangles } };
                     RecalculateBounds();
-                }
-            }
-        }
-
-        public int subMeshCount
-        {
-            get => m_SubMeshes.Count;
-            set
-            {
-                while (m_SubMeshes.Count < value)
-                {
-                    m_SubMeshes.Add(Empty());
-                }
-                if (m_SubMeshes.Count > value)
-                {
-                    m_SubMeshes.RemoveRange(value, m_SubMeshes.Count - value);
                 }
             }
         }
@@ -145,8 +122,6 @@ namespace UnityEngine
         }
 
         public void SetTriangles(int[] triangles, int submesh) => SetIndices(triangles, MeshTopology.Triangles, submesh);
-
-        public int[] GetIndices(int submesh) => (int[])m_SubMeshes[submesh].Indices.Clone();
 
         public uint GetIndexCount(int submesh) => (uint)m_SubMeshes[submesh].Indices.Length;
 

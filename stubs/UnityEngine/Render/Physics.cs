@@ -5,21 +5,17 @@ namespace UnityEngine
     public struct RaycastHit
     {
         private Vector3 m_Point;
-        private Vector3 m_Normal;
         private float m_Distance;
         private Collider m_Collider;
 
-        internal RaycastHit(Vector3 point, Vector3 normal, float distance, Collider collider)
+        internal RaycastHit(Vector3 point, float distance, Collider collider)
         {
             m_Point = point;
-            m_Normal = normal;
             m_Distance = distance;
             m_Collider = collider;
         }
 
         public Vector3 point => m_Point;
-
-        public Vector3 normal => m_Normal;
 
         public float distance => m_Distance;
 
@@ -34,7 +30,6 @@ namespace UnityEngine
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) =>
             Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);

@@ -75,8 +75,6 @@ namespace UnityEngine.Playables
             m_Root = root;
         }
 
-        public bool IsValid() => m_Root != null;
-
         public Playable GetRootPlayable(int index) => new Playable(m_Root);
 
         /// <summary>Advances the director's time by deltaTime times the root speed, held within 0..duration.</summary>
@@ -103,8 +101,6 @@ namespace UnityEngine.Playables
     public static class PlayableExtensions
     {
         public static void SetSpeed(this Playable playable, double value) => playable.m_Node.m_Speed = value;
-
-        public static double GetSpeed(this Playable playable) => playable.m_Node.m_Speed;
     }
 }
 

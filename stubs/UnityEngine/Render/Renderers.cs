@@ -98,21 +98,10 @@ namespace UnityEngine
             }
             set => sharedMaterials = value;
         }
-
-        /// <summary>World-space bounds of what the renderer shows.</summary>
-        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
     /// <summary>Renders the mesh of the GameObject's MeshFilter.</summary>
     public class MeshRenderer : Renderer
     {
-        public override Bounds bounds
-        {
-            get
-            {
-                Mesh mesh = GetComponent<MeshFilter>()?.sharedMesh;
-                return mesh != null ? RenderMath.TransformBounds(mesh.bounds, transform.localToWorldMatrix) : base.bounds;
-            }
-        }
     }
 }

@@ -18,13 +18,11 @@ namespace UnityEngine.Rendering
 
         /// <summary>
         /// Host hook: renders one frame for the given cameras (null: every enabled camera by depth).
-        /// Camera.current is the first of them while the callbacks run and null afterwards. An
-        /// exception from a callback is logged, as Unity does.
+        /// An exception from a callback is logged, as Unity does.
         /// </summary>
         public static void RenderFrame(List<Camera> cameras = null)
         {
             cameras = cameras ?? Camera.allCameras.ToList();
-            Camera.current = cameras.Count > 0 ? cameras[0] : null;
             try
             {
                 endContextRendering?.Invoke(new ScriptableRenderContext(), cameras);
@@ -32,10 +30,6 @@ namespace UnityEngine.Rendering
             catch (Exception e)
             {
                 Debug.LogException(e);
-            }
-            finally
-            {
-                Camera.current = null;
             }
         }
     }
@@ -50,7 +44,6 @@ namespace UnityEngine.Rendering
     /// <summary>How a renderer is lit by light probes.</summary>
     public enum LightProbeUsage
     {
-        Off = 0,
         BlendProbes = 1
     }
 

@@ -4,7 +4,6 @@ namespace UnityEngine
     /// <summary>How texture coordinates outside 0..1 are treated.</summary>
     public enum TextureWrapMode
     {
-        Repeat = 0,
         Clamp = 1
     }
 
@@ -27,12 +26,9 @@ namespace UnityEngine
         public TextureWrapMode wrapMode { get; set; }
     }
 
-    /// <summary>A 2D texture; LoadImage keeps the encoded bytes and takes the image size from them.</summary>
+    /// <summary>A 2D texture; LoadImage takes the image size from the encoded bytes.</summary>
     public class Texture2D : Texture
     {
-        /// <summary>The encoded image last given to LoadImage.</summary>
-        internal byte[] m_EncodedData;
-
         public Texture2D(int width, int height)
         {
             m_Width = width;
@@ -49,12 +45,10 @@ namespace UnityEngine
             {
                 m_Width = w;
                 m_Height = h;
-                m_EncodedData = (byte[])data.Clone();
                 return true;
             }
             m_Width = 8;
             m_Height = 8;
-            m_EncodedData = null;
             return false;
         }
 
@@ -140,42 +134,26 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
 
-        /// <summary>The sprite's rectangle in the texture, in pixels.</summary>
-        public Rect rect { get; private set; }
-
         /// <summary>Makes a sprite from part of a texture (pivot relative to the rectangle, 0..1).</summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
     }
 
     /// <summary>A texture that shaders render or write into; only its settings are held.</summary>
     public class RenderTexture : Texture
     {
-        private bool m_Created;
-
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             m_Width = width;
             m_Height = height;
-            this.depth = depth;
-            this.format = format;
         }
-
-        public int depth { get; set; }
-
-        public RenderTextureFormat format { get; set; }
 
         /// <summary>Whether compute shaders may write into it (must be set before Create).</summary>
         public bool enableRandomWrite { get; set; }
 
-        /// <summary>Whether Create has made the texture (and Release has not freed it).</summary>
-        public bool IsCreated() => m_Created;
+        public bool Create() => true;
 
-        public bool Create()
+        public void Release()
         {
-            m_Created = true;
-            return true;
         }
-
-        public void Release() => m_Created = false;
     }
 }

@@ -12,10 +12,6 @@ namespace UnityEngine.VFX
 
         public void SetFloat(string name, float f) => m_Values.Set(name, f);
 
-        public float GetFloat(string name) => m_Values.Get<float>(name);
-
         public void SetVector4(string name, Vector4 v) => m_Values.Set(name, v);
-
-        public Vector4 GetVector4(string name) => m_Values.Get<Vector4>(name);
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine.Events;
 namespace UnityEngine.UI
 {
     /// <summary>
-    /// A value between minValue and maxValue (rounded when wholeNumbers); onValueChanged fires only
+    /// A value between minValue and maxValue; onValueChanged fires only
     /// when the stored value changes.
     /// </summary>
     public class Slider : Selectable
@@ -21,9 +21,6 @@ namespace UnityEngine.UI
 
         [SerializeField]
         private float m_MaxValue = 1f;
-
-        [SerializeField]
-        private bool m_WholeNumbers;
 
         [SerializeField]
         private float m_Value;
@@ -65,23 +62,9 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>Whether the value is rounded to whole numbers.</summary>
-        public bool wholeNumbers
-        {
-            get => m_WholeNumbers;
-            set
-            {
-                if (m_WholeNumbers != value)
-                {
-                    m_WholeNumbers = value;
-                    Set(m_Value, true);
-                }
-            }
-        }
-
         public float value
         {
-            get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value;
+            get => m_Value;
             set => Set(value, true);
         }
 
@@ -91,10 +74,6 @@ namespace UnityEngine.UI
         private void Set(float input, bool notify)
         {
             float v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
-            {
-                v = Mathf.Round(v);
-            }
             if (m_Value == v)
             {
                 return;

@@ -16,12 +16,6 @@ namespace UnityEngine.UI
             set => m_Text = value ?? string.Empty;
         }
 
-        public int fontSize
-        {
-            get => m_FontSize;
-            set => m_FontSize = value;
-        }
-
         /// <summary>Estimated width: the longest line at half the font size per character.</summary>
         public float preferredWidth
         {

@@ -32,9 +32,6 @@ namespace UnityEngine.UI
             set => Set(value, true);
         }
 
-        /// <summary>Sets isOn without firing onValueChanged.</summary>
-        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
-
         private void Set(bool value, bool notify)
         {
             if (m_IsOn == value)

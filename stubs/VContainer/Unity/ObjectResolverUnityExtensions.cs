@@ -13,12 +13,6 @@ namespace VContainer.Unity
             return Instantiate(resolver, prefab, prefab.gameObject, parent, worldPositionStays);
         }
 
-        /// <summary>Clones a GameObject prefab under parent and injects every script of the clone.</summary>
-        public static GameObject Instantiate(this IObjectResolver resolver, GameObject prefab, Transform parent, bool worldPositionStays = false)
-        {
-            return Instantiate(resolver, prefab, prefab, parent, worldPositionStays);
-        }
-
         /// <summary>
         /// The prefab is cloned inactive, so the clone's Awake and OnEnable run after injection,
         /// when it is activated again.
