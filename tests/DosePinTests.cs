@@ -199,6 +199,24 @@ public class DosePinTests
     }
 
     [Fact]
+    public void EditedDosePinIsStoredWhereNumbersTakeADecimalComma()
+    {
+        using (TestScene.CommaDecimals())
+        {
+            var s = Saved(0.2f, 0.8f);
+            Select(s);
+            s.Click(B(s, "_doseEditPinBtn"));
+            s.Type(M<InputField>(s, "_doseAverageInputField"), "0,75");
+            s.Click(B(s, "_doseOKBtn"));
+
+            User.AssertCleanLog();
+            var d = Assert.Single(Doses(s));
+            Assert.Equal(((float?)0.75f, null, 0.5f), (d.average, d.max_value, d.pin_scale));
+            Near(new Vector3(0.2f, 0.8f, 0f), new Vector3(d.ox, d.oy, d.oz));
+        }
+    }
+
+    [Fact]
     public void CancelAnAddThenAnEdit()
     {
         var s = Saved();

@@ -168,6 +168,22 @@ public class MemoPinTests
     }
 
     [Fact]
+    public void EditedMemoPinIsStoredWhereNumbersTakeADecimalComma()
+    {
+        using (TestScene.CommaDecimals())
+        {
+            var s = Seeded();
+            s.Click(B(s, "_memoEditPinBtn"));
+            s.Type(F<TMP_InputField>(s.Mgr, "_memoOffsetY"), "0,25");
+            s.Click(B(s, "_memoOKBtn"));
+
+            User.AssertCleanLog();
+            var pin = Assert.Single(Pins(s));
+            Assert.Equal((0.25f, 1.5f), (pin.oy, pin.pin_scale));
+        }
+    }
+
+    [Fact]
     public void CancelledEditRestoresThePanelAndKeepsTheUsersFile()
     {
         var s = Seeded();
@@ -230,6 +246,8 @@ public class MemoPinTests
         var file = Assert.Single(s.Db.SelectFiles("m2"));
         Assert.Equal($"mIdm2_fId{file.file_id}_pic.png", file.path);
         Assert.Equal(new[] { file.path }, Directory.GetFiles(AttachFolder(s)).Select(Path.GetFileName));
+        var row = Assert.Single(s.Db.SelectFile());
+        Assert.Equal((file.file_id, file.path, "m2"), (row.file_id, row.path, row.memo_id));
         User.AssertCleanLog();
     }
 

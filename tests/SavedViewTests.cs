@@ -103,6 +103,23 @@ public class SavedViewTests
     }
 
     [Fact]
+    public void RenamingStoresFractionalClippingAxesWhereNumbersTakeADecimalComma()
+    {
+        using (TestScene.CommaDecimals())
+        {
+            var scene = TestScene.Start();
+            scene.Sql(Insert, "c1", "front", 1f, 2f, -8f, 0f, 0f, 0f, 2, 2, 1, 0f, 0f, None, Debris);
+            scene.Mgr.SliderX.GetComponentInChildren<Slider>(true).value = 12.5f;
+            scene.Click(MenuButton(scene));
+            scene.Click(ExampleScene.Get<Button>(Entries(scene)[0], "_renameBtn"));
+            scene.Click(ExampleScene.Get<Button>(scene.CaptureDialog, "_btn"));
+
+            User.AssertCleanLog();
+            Assert.Equal(12.5f, Assert.Single(scene.Db.SelectCapture()).x_axis);
+        }
+    }
+
+    [Fact]
     public void DeletingRemovesTheRowAndTheEntry()
     {
         var scene = TestScene.Start();

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -24,5 +25,22 @@ public static class TestScene
     public static void Sql(this ExampleScene scene, string sql, params object[] args)
     {
         scene.Sql.Execute(sql, args);
+    }
+
+    /// <summary>Writes numbers with a decimal comma, as some locales do, until disposed.</summary>
+    public static IDisposable CommaDecimals()
+    {
+        var culture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        culture.NumberFormat.NumberDecimalSeparator = ",";
+        return new CultureScope(culture);
+    }
+
+    private sealed class CultureScope : IDisposable
+    {
+        private readonly CultureInfo _previous = CultureInfo.CurrentCulture;
+
+        public CultureScope(CultureInfo culture) => CultureInfo.CurrentCulture = culture;
+
+        public void Dispose() => CultureInfo.CurrentCulture = _previous;
     }
 }

@@ -283,11 +283,10 @@ public class DBaccessManager : MonoBehaviour
     /// <param name="colorType">ピンカラー</param>
     public void UpdatePin(string pinId, Vector3 offsetPos, string pinName, int colorType, float scaleValue)
     {
-        // The numbers are formatted into the SQL text with the current culture. Only the name and
-        // id are bound as parameters.
-        var query = $"UPDATE pin SET ox = {offsetPos.x}, oy = {offsetPos.y}, oz = {offsetPos.z}, name = ?, color = {colorType}, pin_scale={scaleValue} WHERE (pin_id=?);";
+        // Every value is bound as a parameter, so the decimal separator of the culture does not matter.
+        var query = "UPDATE pin SET ox = ?, oy = ?, oz = ?, name = ?, color = ?, pin_scale=? WHERE (pin_id=?);";
 
-        _dbManager.Execute(query, pinName, pinId);
+        _dbManager.Execute(query, offsetPos.x, offsetPos.y, offsetPos.z, pinName, colorType, scaleValue, pinId);
         
     }
     /// <summary>
@@ -309,20 +308,20 @@ public class DBaccessManager : MonoBehaviour
                             Vector3 polygonPos, Vector3 offsetPos, int colorType, string doseName, 
                             float scaleValue)
     {
-        // The nullable dose values are turned into text by BaseScript.GetStringOf and pasted into
-        // the SQL directly. The text fields and id are bound in the same order as their ? marks.
+        // Every value is bound as a parameter; an empty dose value is bound as NULL.
         var query = "UPDATE dose_pin" +
-                     " SET average = " + BaseScript.GetStringOf(doseAverage) + 
-                     ", max_value = " + BaseScript.GetStringOf(doseMax) + 
-                     ", min_value = " +BaseScript.GetStringOf(doseMin) + ", " +
-                     $"x = {polygonPos.x}, y = {polygonPos.y}, z = {polygonPos.z}," +
-                     $"prefix=?, unit = ?,unit2 = ?, ox = {offsetPos.x}, " +
-                     $"oy = {offsetPos.y}, oz = {offsetPos.z}, color = {colorType}, " +
-                     $"name = ?,pin_scale={scaleValue}" +
+                     " SET average = ?" + 
+                     ", max_value = ?" + 
+                     ", min_value = ?, " +
+                     "x = ?, y = ?, z = ?," +
+                     "prefix=?, unit = ?,unit2 = ?, ox = ?, " +
+                     "oy = ?, oz = ?, color = ?, " +
+                     "name = ?,pin_scale=?" +
                      "  WHERE (dose_id=?);"; 
         Debug.Log(query);
-        // The argument order must match the ? order in the query: prefix, unit, unit2, name, id.
-        _dbManager.Execute(query, dosePrefix, doseunit, doseunit2, doseName, doseId);
+        // The argument order must match the ? order in the query.
+        _dbManager.Execute(query, doseAverage, doseMax, doseMin, polygonPos.x, polygonPos.y, polygonPos.z, dosePrefix, doseunit, doseunit2,
+                                    offsetPos.x, offsetPos.y, offsetPos.z, colorType, doseName, scaleValue, doseId);
     }
     /// <summary>
     /// メモ情報の更新
@@ -369,11 +368,9 @@ public class DBaccessManager : MonoBehaviour
     /// <param name="text">シーン名</param>
     public void UpdateCapture(string sceneId, string text, int memonum, int dosenum, int clippingnum, float xAxis, float yAxis)
     {
-        // Only the name and id are bound; the counts and axis values are formatted into the SQL
-        // text.
-        var query = $"UPDATE capture SET capture_name = ?, memo_display_num = {memonum}, dose_display_num = {dosenum}, clipping = {clippingnum},x_axis = {xAxis},y_axis = {yAxis} WHERE capture_id=?;";
+        var query = "UPDATE capture SET capture_name = ?, memo_display_num = ?, dose_display_num = ?, clipping = ?,x_axis = ?,y_axis = ? WHERE capture_id=?;";
 
-        _dbManager.Execute(query, text, sceneId);
+        _dbManager.Execute(query, text, memonum, dosenum, clippingnum, xAxis, yAxis, sceneId);
     }
     /// <summary>
     /// ピン情報の挿入
@@ -469,10 +466,10 @@ public class DBaccessManager : MonoBehaviour
         var query = "INSERT INTO file(file_id, path, memo_id) VALUES(?, ?, ?)";
         _dbManager.Execute(query, fileId, filepath, memoId);
     }
-    public List<MemoTableAccessor> SelectFile()
+    public List<FilesTableAccessor> SelectFile()
     {
         string query = "SELECT * FROM file";
-        List<MemoTableAccessor> result = _dbManager.Query<MemoTableAccessor>(query);
+        List<FilesTableAccessor> result = _dbManager.Query<FilesTableAccessor>(query);
     
         return result;
     }
