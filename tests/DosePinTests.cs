@@ -238,6 +238,25 @@ public class DosePinTests
     }
 
     [Fact]
+    public void DrawingStoppedAfterItsOutlineWasCancelledEndsOnThePlottedOutline()
+    {
+        var s = TestScene.Start();
+        AddDose(s);
+        s.Click(B(s, "_doseAddPolygonBtn"));
+        s.ClickAt(Square[0]);
+        var polygon = M<PinOfDose>(s, "_targetDosePin").PolygonController;
+        var guide = ExampleScene.Get<MeshedLine>(polygon.VertexController, "_guideLine");
+        Assert.Equal(3, guide.VertexCount);
+
+        polygon.CancelAddPolygon();
+        polygon.StopDrawPolygon();
+        s.Run(2);
+
+        User.AssertCleanLog();
+        Assert.Equal(0, guide.VertexCount);
+    }
+
+    [Fact]
     public void CancelBeforeAnyPickLeavesNoDosePin()
     {
         var s = TestScene.Start();

@@ -159,6 +159,22 @@ public class MeasureTests
     }
 
     [Fact]
+    public void ANarrowAngleOfOneArcStepGetsAnArcPointOnItsFirstLeg()
+    {
+        var scene = StartIn("_angleBtn");
+
+        // Legs 1.6 up from B and 1.6 up, 0.07 across: about 2.5°, one 2° step.
+        scene.ClickAt(C);
+        scene.ClickAt(B);
+        scene.ClickAt(F(-0.73f, 0.8f));
+
+        Assert.Equal("2.51[°]", Text(Label(scene)));
+        var arc = ExampleScene.Get<MeshedLine>(Plot(scene), "_arcLine").Vertices;
+        AssertNear(B + new Vector3(0f, 0.8f, 0f), Assert.Single(arc));
+        User.AssertCleanLog();
+    }
+
+    [Fact]
     public void HeightOfAPickedPointPlacesTheHeightCubeAndTogglingOffHidesIt()
     {
         var scene = StartIn("_heightBtn");

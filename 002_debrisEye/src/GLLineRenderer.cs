@@ -147,9 +147,9 @@ public class GLLineRenderer : MonoBehaviour
         CreateLineMaterial();
         lineMaterial.SetPass(0);
 
-        // The Internal-Colored shader multiplies vertex colour by material colour, so the value
-        // passed here also affects the final colour.
-        GL.Color(new Color());
+        // The Internal-Colored shader multiplies vertex colour by material colour, so white keeps
+        // the material colour.
+        GL.Color(Color.white);
         GL.PushMatrix();
         {
             GL.Begin(GL.LINES);
@@ -242,7 +242,7 @@ public class GLLineRenderer : MonoBehaviour
     {
         CreateTriangleMaterial();
         triangleMaterial.SetPass(0);
-        GL.Color(new Color());
+        GL.Color(Color.white);
         GL.PushMatrix();
         GL.Begin(GL.TRIANGLES);
         
@@ -261,7 +261,7 @@ public class GLLineRenderer : MonoBehaviour
     {
         // lineMaterial must already exist here; it is only created through DrawOutLine.
         lineMaterial.SetPass(0);
-        GL.Color(new Color());
+        GL.Color(Color.white);
         GL.PushMatrix();
         GL.Begin(GL.LINE_STRIP);
         foreach (Vector3 v in _vertexes)
@@ -275,7 +275,7 @@ public class GLLineRenderer : MonoBehaviour
     void DrawAngleLines()
     {
         lineMaterial.SetPass(0);
-        GL.Color(new Color());
+        GL.Color(Color.white);
         GL.PushMatrix();
         
         GL.Begin(GL.LINE_STRIP);
@@ -318,6 +318,9 @@ public class GLLineRenderer : MonoBehaviour
     void OnDestroy()
     {
         RenderPipelineManager.endContextRendering -= OnEndContextRendering;
+        // lineMaterial is _material itself.
+        Destroy(_material);
+        Destroy(triangleMaterial);
     }
 
     void CreateLineMaterial()

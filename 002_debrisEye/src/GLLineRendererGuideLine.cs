@@ -65,7 +65,8 @@ public class GLLineRendererGuideLine : MonoBehaviour
         CreateLineMaterial();
         lineMaterial.SetPass(0);
 
-        GL.Color(new Color());
+        // White keeps the material colour: the Internal-Colored shader multiplies the two.
+        GL.Color(Color.white);
         GL.PushMatrix();
         {
             GL.Begin(GL.LINES);
@@ -100,6 +101,7 @@ public class GLLineRendererGuideLine : MonoBehaviour
     private void OnDestroy()
     {
         RenderPipelineManager.endContextRendering -= OnEndContextRendering;
+        Destroy(_material);
     }
 
     private void CreateLineMaterial()

@@ -104,12 +104,11 @@ public class PolygonController : MonoBehaviour
 
     public void StartDrawPolygon()
     {
-        // The coroutine runs until _inPolygonMode becomes false. Each call starts another loop, so
-        // calling twice plots twice per frame.
-        _inPolygonMode = true;
-
-        if (_inPolygonMode)
+        // The coroutine runs until _inPolygonMode becomes false. A call while it runs starts no
+        // second loop.
+        if (!_inPolygonMode)
         {
+            _inPolygonMode = true;
             StartCoroutine(StartMeasureForPolygon(_vertexController));
         }
     }
@@ -147,9 +146,9 @@ public class PolygonController : MonoBehaviour
             vc.PlotPolygon(_picker.GetPosition());
             yield return null;
         }
-        // EndPlot is called on the current field, which may differ from vc if the controller was
-        // swapped during plotting.
-        _vertexController.EndPlot();
+        // EndPlot goes to the controller that was plotted, even if the field was swapped or
+        // cleared meanwhile.
+        vc.EndPlot();
     }
 
     //ポリゴンの子供を表示

@@ -538,6 +538,11 @@ public class Vertex : MonoBehaviour
             // 左クリックか、VRの決定ボタンが押された
             if (Input.GetMouseButtonDown(0) || _laserPointer.Push())
             {
+                if (OnPointerEnteredInUI() && !_isVRMode)
+                {
+                    return;
+                }
+
                 var pos = ppos;
 
                 if (pos == Vector3.zero)

@@ -124,8 +124,9 @@ namespace debrisEye
 
         /// <summary>
         /// div is the step in degrees. 90 degrees with div 10 gives 9 points, with t going from 0
-        /// to 1 in eighths, so both ends lie on the rays at radius from o. The points are appended
-        /// to any already stored.
+        /// to 1 in eighths, so both ends lie on the rays at radius from o. An angle that rounds to
+        /// one step gives the single point on the first ray. The points are appended to any
+        /// already stored.
         /// </summary>
         public void BuildArcLine(Vector3 o, Vector3 p0, Vector3 p1, int div, float radius)
         {
@@ -137,7 +138,7 @@ namespace debrisEye
             AddVertices(
                 Enumerable
                 .Range(0, dn)
-                .Select(n => o + (Vector3.Slerp(v0, v1, (float)n / (dn - 1)) * radius))
+                .Select(n => o + (Vector3.Slerp(v0, v1, (float)n / Mathf.Max(1, dn - 1)) * radius))
                 .ToList()
             );
         }

@@ -42,6 +42,8 @@ namespace debrisEye
             _vertices = new List<Vector3>();
             transform.position = Vector3.zero; //これやっとかないとスクリーンにいるときとvr時で差が出る
 
+            // The mesh of the previous build is released, since each build makes a new one.
+            Destroy(_mesh);
             _mesh = new Mesh();
             GetComponent<MeshFilter>().mesh = _mesh;
         }

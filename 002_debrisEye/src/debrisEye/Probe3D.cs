@@ -65,6 +65,14 @@ namespace debrisEye
         }
 
         /// <summary>
+        /// Releases the material made in Awake, which goes with no asset.
+        /// </summary>
+        void OnDestroy()
+        {
+            Destroy(_material);
+        }
+
+        /// <summary>
         /// オブジェクトを削除
         /// </summary>
         /// <param name="delay">削除までの遅延(秒)</param>
