@@ -180,6 +180,13 @@ public class AlembicTests
         Assert.Equal((-1, 0f, 1f, 0f), (r.coloringField, p.GetFloat("coloringType"), p.GetFloat("widthType"), p.GetFloat("clipping")));
         Assert.Equal(Color.blue, p.GetColor("color"));
         Assert.Equal(new[] { 0.1f, 0.1f, 0.1f }, Data<float>(r, "m_cbWidths"));
+
+        // Per-point widths with a scaling field chosen: the widths alone size the points.
+        r.Initialize(new[] { 1 }, true);
+        r.scalingField = 0;
+        s.Run(1);
+        p = Graphics.Draws[^1].Properties;
+        Assert.Equal((1f, 0f), (p.GetFloat("widthType"), p.GetFloat("scalingType")));
         User.AssertCleanLog();
     }
 }

@@ -168,6 +168,10 @@ public class PlaybackTests
         type.value = 2;
         Assert.Equal(-1, scene.Points.coloringField);
         Assert.False(bar.gameObject.activeSelf);
+        // Edits still open in the bar's fields end as it hides: solid colour has no field to take them.
+        scene.Type(min, "0.5");
+        scene.Type(bar.transform.Find("MaxInput").GetComponent<InputField>(), "2");
+        Assert.Equal(new Vector2(0.25f, 1f), scene.Points.fields[1].range);
         User.AssertCleanLog();
     }
 

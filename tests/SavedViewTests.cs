@@ -31,6 +31,7 @@ public class SavedViewTests
         var c = Assert.Single(scene.Db.SelectCapture());
         Assert.Equal(("top", 15f, 90f, 1, 0, 1, 30f, 0f), (c.capture_name, c.py, c.rx, c.memo_display_num, c.dose_display_num, c.clipping, c.x_axis, c.y_axis));
         Assert.Equal((Debris, Debris), (c.hide_models, c.unclipped_models));
+        Assert.Equal(new[] { "Debris" }, new ModelsJson(null).JsonToList(c.hide_models));
         Assert.False(scene.CaptureDialog.gameObject.activeSelf);
         User.AssertCleanLog();
     }

@@ -120,10 +120,14 @@ public class VRTests
         Assert.True(menu.activeSelf);
         Hold(scene, SteamVR_Actions.default_OpenMenu, Left, false);
         Assert.False(menu.activeSelf);
+        var image = map.GetComponent<Image>();
+        image.material = null; // the default UI material, with a placeholder sprite
+        image.sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0f, 0f, 4f, 4f), new Vector2(0.5f, 0.5f));
         scene.VRCamera.transform.localPosition += Vector3.forward; // the user steps 1 m into the region
         Hold(scene, SteamVR_Actions.default_OpenMap, Left, true);
         Assert.True(map.isActiveAndEnabled);
-        Assert.Same(ExampleScene.Get<Texture>(region, "_mapImage"), map.GetComponent<Image>().material.mainTexture);
+        Assert.Same(ExampleScene.Get<Texture>(region, "_mapImage"), image.mainTexture);
+        Assert.Null(Graphic.defaultGraphicMaterial.mainTexture); // other images keep theirs
         scene.VRCamera.transform.localPosition -= 2f * Vector3.forward; // and 1 m out of it
         scene.Run(1);
 

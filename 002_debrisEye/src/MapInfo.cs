@@ -9,7 +9,13 @@ public class MapInfo : MonoBehaviour
     Image img;
     if (TryGetComponent(out img))
     {
-      // Changes the texture on the Image's material, not its sprite.
+      // Without a sprite the Image draws its material's texture. The shared default UI material
+      // is copied first so that the map does not show on every other image.
+      img.sprite = null;
+      if (img.material == Graphic.defaultGraphicMaterial)
+      {
+        img.material = new Material(img.material);
+      }
       img.material.mainTexture = mapImage;
     }
   }

@@ -18,6 +18,7 @@ public class ModelsJson
 
     public List<string> JsonToList(string json)
     {
-        return JsonUtility.FromJson<List<string>>(json) as List<string>;
+        // JsonUtility reads an object only, so the list comes from ToModelsJson's {"models":[...]}.
+        return JsonUtility.FromJson<ModelsJson>(json).models;
     }
 }

@@ -258,7 +258,8 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             return;
         }
 
-        if (apr)
+        // Under solid colour (coloringField -1) no field takes the range.
+        if (apr && apr.coloringField >= 0)
         {
             apr.fields[apr.coloringField].range.x = rangeMin;
         }
@@ -291,7 +292,7 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
             return;
         }
 
-        if (apr)
+        if (apr && apr.coloringField >= 0)
         {
             apr.fields[apr.coloringField].range.y = rangeMax;
         }

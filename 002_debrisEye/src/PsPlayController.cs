@@ -162,19 +162,21 @@ public class PsPlayController : MonoBehaviour, IPsObject
                 reverseClipUI.transform.GetComponentInChildren<Text>().text = "Reverse Clipping";
                 reverseClipUI.transform.SetParent(scrollViewContents[index].transform, false);
                 reverseClipUI.transform.SetSiblingIndex(siblingIndexes[index]++);
-                reverseClipUI.SetActive(false);
+                reverseClipUI.SetActive(psModel.ClippingBox.activeSelf);
 
                 GameObject sliderX = GameObject.Instantiate(prefabClippingSlider);
                 sliderX.name = "ClippingSliderX";
                 sliderX.GetComponent<PsClippingBoxRotation>().Initialize(psModel.ClippingBox, 0);
                 sliderX.transform.SetParent(scrollViewContents[index].transform, false);
                 sliderX.transform.SetSiblingIndex(siblingIndexes[index]++);
+                sliderX.SetActive(psModel.ClippingBox.activeSelf);
 
                 GameObject sliderY = GameObject.Instantiate(prefabClippingSlider);
                 sliderY.name = "ClippingSliderY";
                 sliderY.GetComponent<PsClippingBoxRotation>().Initialize(psModel.ClippingBox, 1);
                 sliderY.transform.SetParent(scrollViewContents[index].transform, false);
                 sliderY.transform.SetSiblingIndex(siblingIndexes[index]++);
+                sliderY.SetActive(psModel.ClippingBox.activeSelf);
 
                 var spaceObj = GameObject.Instantiate(prefabSpace);
                 spaceObj.name = "Space" + spaceCount.ToString();
@@ -184,8 +186,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
                 var checkbox = checkboxObj.GetComponent<Toggle>();
                 checkbox.isOn = psModel.ClippingBox.activeSelf;
                 // The reverse-clip row and the two rotation sliders are shown only while clipping
-                // is on. They start hidden to match this behaviour, assuming the box is not active
-                // initially.
+                // is on, so they start shown or hidden with the box.
                 checkbox.onValueChanged.AddListener((x) =>
                 {
                     psModel.ClippingBox.SetActive(x);
@@ -388,11 +389,14 @@ public class PsPlayController : MonoBehaviour, IPsObject
             }
 
         }
-        if (Input.GetKeyDown(KeyCode.X))
+        // X and Z typed into a selected text field (search, name, memo) are text, not speed keys.
+        var selected = UnityEngine.EventSystems.EventSystem.current ? UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject : null;
+        bool typing = selected && (selected.GetComponent<InputField>() || selected.GetComponent<TMPro.TMP_InputField>());
+        if (!typing && Input.GetKeyDown(KeyCode.X))
         {
             SetQuick();
         }
-        else if (Input.GetKeyDown(KeyCode.Z))
+        else if (!typing && Input.GetKeyDown(KeyCode.Z))
         {
             SetSlow();
         }

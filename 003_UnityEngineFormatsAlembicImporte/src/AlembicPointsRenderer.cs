@@ -626,7 +626,8 @@ namespace UnityEngine.Formats.Alembic.Importer
             }
 
             //Scale
-            if (m_scalingField == -1)
+            // Per-point widths take no scaling field: its buffers were released above.
+            if (m_scalingField == -1 || !m_customRadius)
             {
                 _materialPropB.SetFloat("scalingType", 0f);
             }
