@@ -185,6 +185,42 @@ public class CameraPersonTests
     }
 
     [Fact]
+    public void VRButtonStaysOnTheDesktopWithoutAWorkingLoaderAndRetries()
+    {
+        var s = TestScene.Start();
+        XRGeneralSettings.Instance.Manager = new XRManagerSettings();
+        s.Click(s.VRSwitch.GetComponent<Button>());
+        s.Run(2);
+        Assert.True(s.MainCamera.gameObject.activeSelf && s.VRSwitch.IsDesktopMode);
+        var loader = new FailingOnceLoader();
+        XRGeneralSettings.Instance.Manager.TryAddLoader(loader);
+        s.Click(s.VRSwitch.GetComponent<Button>());
+        s.Run(2);
+        Assert.False(s.CameraRig.activeSelf || !s.VRSwitch.IsDesktopMode);
+
+        s.Click(s.VRSwitch.GetComponent<Button>());
+        s.Run(2);
+        Assert.True(s.CameraRig.activeSelf && loader.isRunning && !s.VRSwitch.IsDesktopMode);
+        User.AssertCleanLog();
+    }
+
+    /// <summary>A device loader whose first Initialize fails (the headset not ready yet).</summary>
+    class FailingOnceLoader : XRLoader
+    {
+        bool _tried;
+
+        public override bool Initialize()
+        {
+            if (!_tried)
+            {
+                _tried = true;
+                return false;
+            }
+            return base.Initialize();
+        }
+    }
+
+    [Fact]
     public void PersonFigureIsPlacedWhereTheButtonIsReleased()
     {
         var s = TestScene.Start();

@@ -38,6 +38,22 @@ public class UserTests
     }
 
     [Fact]
+    public void ARoleThatHidesTheAddMemoButtonHidesItOnLogin()
+    {
+        var scene = ExampleScene.Build(Path.Combine(Path.GetTempPath(), "debrisEye-tests", Guid.NewGuid().ToString("N"), "Assets"));
+        scene.Users.GetComponentInChildren<UserUISwitcher>()._uiBtnsAndTexts.memoaddBtn = BtnMode.Hidden; // the Administrator's Inspector value
+        scene.Run(3);
+        scene.Type(ExampleScene.Get<TMP_InputField>(scene.Login, "inputField"), Pass);
+        scene.Click(ExampleScene.Get<Toggle>(scene.Login, "toggleisOn"));
+
+        scene.Click(ExampleScene.Get<Button>(scene.Login, "loginBtn"));
+
+        Assert.False(scene.Login.gameObject.activeSelf);
+        Assert.False(ExampleScene.Get<Button>(scene.Mgr, "_memoAddMemoBtn").gameObject.activeSelf);
+        User.AssertCleanLog();
+    }
+
+    [Fact]
     public void AWrongPasswordOrTheTermsToggleOffKeepsThePanelUpAndEnterLogsIn()
     {
         var scene = TestScene.Start();

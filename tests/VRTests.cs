@@ -101,8 +101,11 @@ public class VRTests
         Hold(scene, SteamVR_Actions.default_GripRight, Right, true);
         Assert.False(renderer.enabled);
         Hold(scene, SteamVR_Actions.default_GripRight, Right, false);
-
         Assert.True(renderer.enabled);
+        PointAt(scene, new Vector3(0f, 10f, 0f)); // a push at the sky clears the highlight
+        Trigger(scene);
+
+        Assert.Equal(Color.black, renderer.materials[0].GetColor("_Color"));
         User.AssertCleanLog();
     }
 
@@ -128,6 +131,11 @@ public class VRTests
         scene.Run(1);
 
         Assert.Null(map.GetComponent<Image>().material.mainTexture);
+        Hold(scene, SteamVR_Actions.default_OpenMap, Left, false);
+        Object.Destroy(scene.HandMenu); // a destroyed hand menu no longer answers the buttons
+        scene.Run(1);
+        Hold(scene, SteamVR_Actions.default_OpenMenu, Left, true);
+        Assert.False(menu.activeSelf);
         User.AssertCleanLog();
     }
 
@@ -162,6 +170,10 @@ public class VRTests
         Assert.True(Vector3.Distance(OnModel, figure.position) < 1e-4f && image.enabled);
         PointAt(scene, new Vector3(0f, 10f, 0f)); // at the sky: no hit
         Assert.True(Vector3.Distance(OnModel, figure.position) < 1e-4f && !image.enabled);
+        PressAt(scene, scene.VRPersonCompare.transform.Find("CompareBtn"));
+        Assert.False(figure.gameObject.activeSelf);
+        PressAt(scene, scene.VRPersonCompare.transform.Find("CompareBtn")); // reopened: the figure shows again
+        Assert.True(figure.gameObject.activeSelf);
         PressAt(scene, scene.VRPersonCompare.transform.Find("PersonMenu/StopBtn"));
 
         Assert.True(figure == null);

@@ -278,12 +278,9 @@ public class HighLightModel : MonoBehaviour
                             {
                                 _isWalkThrough = true;
                                 _unityCamera.ChangeWalkThroughMode();
-                                // Picking is paused for 1.5 s while walk-through starts. Setting
-                                // isHighLight to false here does not end the loop, because the
-                                // loop condition is checked only after the wait.
-                                isHighLight = false;
+                                // Picking is paused for 1.5 s while walk-through starts; a
+                                // StopHighLight during the pause ends the loop after the wait.
                                 yield return new WaitForSeconds(1.5f);
-                                isHighLight = true;
                             }
                         }
                     }
@@ -313,7 +310,7 @@ public class HighLightModel : MonoBehaviour
                     }
                     else if (Input.GetMouseButtonUp(0) && !ignoreKeys)
                     {
-                        if (_beforeMaterial != null)
+                        if (_meshRenderer != null)
                         {
                             //もとにもどす
                             InitHighlight(hitObj);
@@ -331,7 +328,7 @@ public class HighLightModel : MonoBehaviour
                         }
                         else
                         {
-                            if (_beforeMaterial != null)
+                            if (_meshRenderer != null)
                             {
                                 _selectedModel = null;
                                 InitHighlight(hitObj);

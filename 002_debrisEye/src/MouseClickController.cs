@@ -24,8 +24,8 @@ public class MouseClickController : MonoBehaviour
             {
 
 
-                yield return null;
             }
+            yield return null;
         }
 
     }

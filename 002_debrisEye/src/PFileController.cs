@@ -49,10 +49,9 @@ public class PFileController
 
     public string RemoveBetween(string start, string s, string end)
     {
-        // When start is absent startIndex is -1, so the search for end begins at start.Length - 1.
-        // The guard below then keeps s unchanged.
+        // When start is absent there is no end to look for, and the guard below keeps s unchanged.
         var startIndex = s.IndexOf(start);
-        var endIndex = s.IndexOf(end, startIndex + start.Length);
+        var endIndex = startIndex == -1 ? -1 : s.IndexOf(end, startIndex + start.Length);
         if (startIndex != -1 && endIndex != -1)
             return s.Remove(startIndex, endIndex + end.Length - startIndex);
         return s;

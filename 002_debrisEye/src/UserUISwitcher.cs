@@ -158,6 +158,8 @@ public class UserUISwitcher : MonoBehaviour
 
         _uiDictionary._BtnModeDictionary.Add(_memotabBtn.gameObject, _uiBtnsAndTexts.memotabBtn);
 
+        _uiDictionary._BtnModeDictionary.Add(_memoAddBtn.gameObject, _uiBtnsAndTexts.memoaddBtn);
+
     }
 
     /// <summary>

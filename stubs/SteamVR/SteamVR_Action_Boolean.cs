@@ -46,6 +46,28 @@ namespace Valve.VR
                 .Add(new KeyValuePair<SteamVR_Input_Sources, StateUpHandler>(inputSource, functionToCall));
         }
 
+        /// <summary>Removes a listener added for the source (the last one, as removing from an event does).</summary>
+        public void RemoveOnStateDownListener(StateDownHandler functionToStopCalling, SteamVR_Input_Sources inputSource)
+        {
+            var listeners = Device<SteamVR_Action_Boolean>()._downListeners;
+            int index = listeners?.FindLastIndex(l => l.Key == inputSource && l.Value == functionToStopCalling) ?? -1;
+            if (index >= 0)
+            {
+                listeners.RemoveAt(index);
+            }
+        }
+
+        /// <summary>Removes a listener added for the source (the last one, as removing from an event does).</summary>
+        public void RemoveOnStateUpListener(StateUpHandler functionToStopCalling, SteamVR_Input_Sources inputSource)
+        {
+            var listeners = Device<SteamVR_Action_Boolean>()._upListeners;
+            int index = listeners?.FindLastIndex(l => l.Key == inputSource && l.Value == functionToStopCalling) ?? -1;
+            if (index >= 0)
+            {
+                listeners.RemoveAt(index);
+            }
+        }
+
         /// <summary>Host/test hook: presses (true) or releases (false) the button on a device.</summary>
         public void SetState(SteamVR_Input_Sources inputSource, bool held)
         {

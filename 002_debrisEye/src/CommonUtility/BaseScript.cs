@@ -133,11 +133,14 @@ namespace CommonUtility
             EventSystem.current.RaycastAll(ped, hits);
 
             List<GameObject> ignoreGameObject = gameObjects;
+            // Returns null if anything on layer 5, or any listed object, is under the pointer.
+            if (OnPointerEnteredInUI(5))
+            {
+                return null;
+            }
             foreach (var ignoreObj in ignoreGameObject)
             {
-                // Returns null if any listed object, or anything on layer 5, is under the pointer.
-                // With an empty list the layer check never runs.
-                if (hits.Select(x => x.gameObject).Contains(ignoreObj) || OnPointerEnteredInUI(5))
+                if (hits.Select(x => x.gameObject).Contains(ignoreObj))
                 {
                     return null;
                 }

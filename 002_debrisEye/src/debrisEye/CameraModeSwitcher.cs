@@ -59,6 +59,11 @@ namespace debrisEye
                 _isInitialized = loader.Initialize();
                 yield return null;
             }
+            // Without a loader, or when Initialize failed, the scene stays in desktop mode.
+            if (!_isInitialized)
+            {
+                yield break;
+            }
             
             Debug.Log(loader);
             

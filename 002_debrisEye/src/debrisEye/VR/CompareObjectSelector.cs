@@ -60,7 +60,8 @@ namespace debrisEye.VR
         }
         /// <summary>
         /// Each call flips the menu's visibility. Only the first call clears the figure parent,
-        /// creates the review figure and starts the per-frame worker. Later calls hide that figure.
+        /// creates the review figure and starts the per-frame worker. Later calls hide or show that
+        /// figure with the menu.
         /// </summary>
         public void StartCompare()
         {
@@ -74,7 +75,7 @@ namespace debrisEye.VR
             }
             else if (_personReview)
             {
-                _personReview.SetActive(false);
+                _personReview.SetActive(!_personMenu.activeInHierarchy);
             }
             _personMenu.SetActive(!_personMenu.activeInHierarchy);
         }

@@ -40,15 +40,34 @@ namespace debrisEye.VR
 
             // Only the left hand counts. The menu is shown while the button is held and hidden on
             // release.
-            _openMenu.AddOnStateDownListener((SteamVR_Action_Boolean action, SteamVR_Input_Sources source) => { _menuObject.SetActive(true); }, SteamVR_Input_Sources.LeftHand);
+            _openMenu.AddOnStateDownListener(ShowMenu, SteamVR_Input_Sources.LeftHand);
 
-            _openMenu.AddOnStateUpListener((SteamVR_Action_Boolean action, SteamVR_Input_Sources source) => { _menuObject.SetActive(false); }, SteamVR_Input_Sources.LeftHand);
+            _openMenu.AddOnStateUpListener(HideMenu, SteamVR_Input_Sources.LeftHand);
 
             // The map uses the same hold-to-show rule with its own button.
-            _openMap.AddOnStateDownListener((SteamVR_Action_Boolean action, SteamVR_Input_Sources source) => { _mapObject.SetActive(true); }, SteamVR_Input_Sources.LeftHand);
+            _openMap.AddOnStateDownListener(ShowMap, SteamVR_Input_Sources.LeftHand);
 
-            _openMap.AddOnStateUpListener((SteamVR_Action_Boolean action, SteamVR_Input_Sources source) => { _mapObject.SetActive(false); }, SteamVR_Input_Sources.LeftHand);
+            _openMap.AddOnStateUpListener(HideMap, SteamVR_Input_Sources.LeftHand);
         }
+
+        /// <summary>
+        /// The actions outlive this object, so its listeners are removed with it.
+        /// </summary>
+        private void OnDestroy()
+        {
+            _openMenu.RemoveOnStateDownListener(ShowMenu, SteamVR_Input_Sources.LeftHand);
+            _openMenu.RemoveOnStateUpListener(HideMenu, SteamVR_Input_Sources.LeftHand);
+            _openMap.RemoveOnStateDownListener(ShowMap, SteamVR_Input_Sources.LeftHand);
+            _openMap.RemoveOnStateUpListener(HideMap, SteamVR_Input_Sources.LeftHand);
+        }
+
+        private void ShowMenu(SteamVR_Action_Boolean action, SteamVR_Input_Sources source) { _menuObject.SetActive(true); }
+
+        private void HideMenu(SteamVR_Action_Boolean action, SteamVR_Input_Sources source) { _menuObject.SetActive(false); }
+
+        private void ShowMap(SteamVR_Action_Boolean action, SteamVR_Input_Sources source) { _mapObject.SetActive(true); }
+
+        private void HideMap(SteamVR_Action_Boolean action, SteamVR_Input_Sources source) { _mapObject.SetActive(false); }
 
         private void Update()
         {
