@@ -332,4 +332,20 @@ public class DosePinTests
         Near(M<Button[]>(s, "_memoColorBtn")[2].transform.position, memoFrame.position);
         Near(doseAt, doseFrame.position);
     }
+
+    [Fact]
+    public void ADosePickAfterAMemoAddIsNoMemoPick()
+    {
+        var s = TestScene.Start();
+        s.Click(B(s, "_memoAddPinBtn"));
+        s.Click(B(s, "_memoCancelBtn"));
+        AddDose(s);
+        // The earlier memo add's pick handler neither takes the dose pick nor freezes the outline's probe.
+        Assert.False(B(s, "_memoOKBtn").interactable);
+        Draw(s, Square);
+        s.Click(B(s, "_doseOKBtn"));
+
+        User.AssertCleanLog();
+        Near(Square, JsonToVertices.Convert(Assert.Single(Polygons(s)).vertex).vertex);
+    }
 }

@@ -381,4 +381,16 @@ public class MemoPinTests
         Assert.Equal(850f, F<Text>(Notes(s).Single(), "_memoText").GetComponent<RectTransform>().sizeDelta.x);
         User.AssertCleanLog();
     }
+
+    [Fact]
+    public void AClickOverTheToolbarPicksNothing()
+    {
+        var s = TestScene.Start();
+        s.Click(B(s, "_memoAddPinBtn"));
+        // The toolbar lies over the picked point on the screen.
+        s.ButtonMenu.position = Camera.main.WorldToScreenPoint(Hit);
+        s.ClickAt(Hit);
+        Assert.False(B(s, "_memoOKBtn").interactable);
+        User.AssertCleanLog();
+    }
 }

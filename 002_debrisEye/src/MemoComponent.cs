@@ -160,12 +160,13 @@ public class MemoComponent : MonoBehaviour
     }
 
     /// <summary>
-    /// The id returned by the insert is handed to every thumbnail under child index 2, so that
-    /// child must hold the thumbnails.
+    /// The id returned by the insert is kept as memoId and handed to every thumbnail under child
+    /// index 2, so that child must hold the thumbnails.
     /// </summary>
     public void AddMemo(string pinId)
     {
         string content = _dbAccessMgr.InsertMemo(MemoText(), memoURL, pinId, "");
+        memoId = content;
         this.addFlg = false;
         for (int i = 0; i < transform.GetChild(2).childCount; i++)
         {

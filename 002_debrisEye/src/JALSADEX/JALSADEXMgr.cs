@@ -1375,6 +1375,8 @@ namespace JALSADEX
 			SetEditPin(_targetPin);
 
 			_picker.SetPickable(false);
+			// The memo pick handler ends with the add, so later dose or outline picks do not run it.
+			_picker.OnPickEnd(null);
 			
 			_inAddMode = false;
 		}
@@ -1628,6 +1630,7 @@ namespace JALSADEX
 				else
 				{
 					_picker.SetPickable(false);
+					_picker.OnPickEnd(null);
 					BaseScript.DeleteChildrenOf(_memosParent);
 				}
 

@@ -83,14 +83,12 @@ namespace JALSADEX
         {
             if(_pickable)
             {
-                // Each call raycasts, moves the probe and may fire callbacks, ignoring only clicks
-                // over its own rect.
-                AvoidRayOf(_pineditPanelRect);
-                AvoidRayOf(_btnmenu);
+                // One raycast per frame; clicks over either panel fire no callback.
+                AvoidRayOf(_pineditPanelRect, _btnmenu);
             }
         }
         
-        void AvoidRayOf(RectTransform rectTransform)
+        void AvoidRayOf(params RectTransform[] rectTransforms)
         {
             RaycastHit rcastHit = RaycastHitGetter.GetRaycastHit(_clippingBox.gameObject);
             Vector3 hitPoint = (rcastHit.transform) ? rcastHit.point : Vector3.zero;
@@ -135,7 +133,7 @@ namespace JALSADEX
                 _probe3DBall.Snapping(false);
             }
             
-            bool mousePosInTargetRect = GetInPanel(rectTransform);
+            bool mousePosInTargetRect = Array.Exists(rectTransforms, GetInPanel);
             // The probe follows the hit even over a panel; only the pick callback is held back
             // there.
             _probe3DBall.SetPosition(hitPoint);

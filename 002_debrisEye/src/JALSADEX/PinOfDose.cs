@@ -67,7 +67,7 @@ namespace JALSADEX
             _jalsadexMgr.SetDosePinValueToPanelUI(this);
         }
 
-        public void SetName(string s)
+        public override void SetName(string s)
         {
             base.SetName(s);
             name = s;
