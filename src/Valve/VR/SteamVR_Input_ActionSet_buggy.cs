@@ -4,7 +4,7 @@ namespace Valve.VR {
 
     /// <summary>
     /// Groups the vehicle inputs under "/actions/buggy"; each property reads through
-    /// SteamVR_Actions, so it stays null until PreInitialize has run.
+    /// SteamVR_Actions, so reading one before PreInitialize has run throws.
     /// </summary>
     public class SteamVR_Input_ActionSet_buggy : SteamVR_ActionSet {
         
