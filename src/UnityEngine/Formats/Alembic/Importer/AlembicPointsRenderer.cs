@@ -822,8 +822,7 @@ namespace UnityEngine.Formats.Alembic.Importer
                 case VectorShape.Arrow:
                     // For an arrow the cone is shifted up by the line height so that it sits at
                     // the tip of the line.
-                    var move1 = new Vector3(0f, lineHeight, 0f);
-                    _materialPropB.SetVector("move", move1);
+                    _materialPropB.SetVector("move", new Vector3(0f, lineHeight, 0f));
                     break;
                 case VectorShape.Cone:
                     break;
@@ -956,7 +955,7 @@ namespace UnityEngine.Formats.Alembic.Importer
                 return;
             }
 
-            // Caluculate position map size
+            // Calculate position map size
             int mapSize = Mathf.CeilToInt(Mathf.Sqrt(Mathf.Max(m_maxParticle, 1024)));
 
             //Update position map & color map
@@ -1092,7 +1091,6 @@ namespace UnityEngine.Formats.Alembic.Importer
         void OnDisable()
         {
             ReleaseAll();
-            // Turning the effect off destroys particles that would otherwise be left in the scene.
             GetComponent<UnityEngine.VFX.VisualEffect>().enabled = false;   //To destroy particles left on the scene
         }
 
