@@ -157,8 +157,8 @@ namespace JALSADEX
 		/// </summary>
 		private PinOfMemo _targetPin;
 		private PinOfDose _targetDosePin;
-		private bool _memopinHideFlg = true;
-		private bool _dosepinHideFlg = true;
+		private bool _memoPinsShown = true;
+		private bool _dosePinsShown = true;
 
 		public GameObject ClippingCheckBox { get; set; }
 		public GameObject SliderX { get; set; }
@@ -586,7 +586,7 @@ namespace JALSADEX
 		/// ボタンの状態によって色を変える
 		/// </summary>
 		/// <param name="colorname"></param>
-		private Color SetBtnColor(string colorname)
+		private Color GetBtnColor(string colorname)
 		{
 			switch (colorname)
 			{
@@ -663,7 +663,7 @@ namespace JALSADEX
 		/// </summary>
 		public void SetAddModeUIToMemoPanel()
 		{
-			_memoAddPinBtn.image.color = SetBtnColor("add");
+			_memoAddPinBtn.image.color = GetBtnColor("add");
 			PanelfieldReset();
 			SetMemoPanelInteractable();
 			SetAddModeToMemoPins();
@@ -674,7 +674,7 @@ namespace JALSADEX
 		/// </summary>
 		public void SetAddModeUIToDosePanel()
 		{
-			_doseAddPinBtn.image.color = SetBtnColor("add");
+			_doseAddPinBtn.image.color = GetBtnColor("add");
 			ResetDosePanelField();
 			_doseAddPolygonBtn.GetComponent<PolygonController>().ResetPolygon();
 			SetDosePanelInteractable();
@@ -947,7 +947,7 @@ namespace JALSADEX
 			_memoAddMemoBtn.onClick.AddListener(() =>
 			{
 				var component = _memoComponentFactory.Create(_memosParent);
-				component.GetComponent<MemoComponent>().addFlg = true;
+				component.addFlg = true;
 			});
 		}
 
@@ -1485,7 +1485,7 @@ namespace JALSADEX
 				SwitchInteractable(true);
 				addPinBtn.interactable = false;
 				editPinBtn.interactable = false;
-				editPinBtn.image.color = SetBtnColor("edit");
+				editPinBtn.image.color = GetBtnColor("edit");
 
 				/// hide pins
 				if (group == PinGroup.memo)
@@ -1655,7 +1655,6 @@ namespace JALSADEX
 		{
 			_doseCancelBtn.onClick.AddListener(() =>
 			{
-				PolygonController pc = _targetDosePin?.PolygonController;
 				ResetDosePanelField();
 				SetMenuIntractible(true);
 				if (ExpandBtnFlg)
@@ -1687,8 +1686,8 @@ namespace JALSADEX
 					DoseTableAccessor d = _dbAccessMgr.SelectDose(_targetDosePin.GetId());
 					_doseNameInputField.text = d.name.ToString();
 					Vector3 offsetPosDB = new Vector3(d.ox, d.oy, d.oz);
-					Vector3 offsetPosInput = new Vector3(float.Parse(_doseOffsetX.text.ToString()),
-						float.Parse(_doseOffsetY.text.ToString()), float.Parse(_doseOffsetZ.text.ToString()));
+					Vector3 offsetPosInput = new Vector3(float.Parse(_doseOffsetX.text),
+						float.Parse(_doseOffsetY.text), float.Parse(_doseOffsetZ.text));
 
 					// Only fetches the line renderer; nothing is done with the result.
 					if (offsetPosDB != offsetPosInput)
@@ -1862,8 +1861,7 @@ namespace JALSADEX
 			// DBからポリゴン取り出してid(= 定数)から実体を調べる
 			if (_dbAccessMgr.SelectPolygon(pinId).Count > 0)
 			{
-				// Only the first polygon row is used, even though saving may insert more than one
-				// row per dose.
+				// Only the first polygon row is used.
 				PolygonTableAccessor polygonDb = _dbAccessMgr.SelectPolygon(pinId)[0];
 				// The vertex controller is swapped only when the polygon id was registered in the
 				// table; otherwise the pin keeps the controller it already has.
@@ -1982,14 +1980,13 @@ namespace JALSADEX
 					component.UpdateLayOut(thumbnailGameObject.GetComponent<RectTransform>());
 				}
 				// 以下メモの各情報(タイトル，URL，本文)
-				MemoComponent memoComponent = component.GetComponent<MemoComponent>();
-				memoComponent.memoId = m.memo_id;
-				memoComponent.memoText = m.text;
-				memoComponent.memoURL = m.url;
-				memoComponent.memoAttachName = m.attach_name;
+				component.memoId = m.memo_id;
+				component.memoText = m.text;
+				component.memoURL = m.url;
+				component.memoAttachName = m.attach_name;
 				// A second copy of the name, kept to compare against later.
-				memoComponent.memoAttachName0 = m.attach_name; //比較用
-				memoComponent.SetMemoToTextfield();
+				component.memoAttachName0 = m.attach_name; //比較用
+				component.SetMemoToTextfield();
 			}
 			// The panel goes read-only after loading; Delete and Edit are enabled for the loaded
 			// pin.
@@ -2045,7 +2042,7 @@ namespace JALSADEX
 			}
 
 			// Records the state last applied to all pins, not each pin's own visibility.
-			_memopinHideFlg = b;
+			_memoPinsShown = b;
 		}
 
 		/// <summary>
@@ -2058,7 +2055,7 @@ namespace JALSADEX
 				pin.Value.SetVisible(b);
 			}
 
-			_dosepinHideFlg = b;
+			_dosePinsShown = b;
 		}
 
 		
@@ -2132,10 +2129,9 @@ namespace JALSADEX
 		/// <returns></returns>
 		public List<PinOfDose> SearchDoseBySearchField(string name)
 		{
-			List<PinOfDose> results = _dbAccessMgr.SelectDoseByName(name)
+			return _dbAccessMgr.SelectDoseByName(name)
 				.Select(x => _doseIdTable[x.dose_id])
 				.ToList();
-			return results;
 		}
 
 		/// <summary>
@@ -2146,8 +2142,7 @@ namespace JALSADEX
 		public List<PinOfMemo> SearchPinsBySearchField(string name)
 		{
 			// The same term is passed for all three search parameters.
-			var results = _dbAccessMgr.SelectPin(name, name, name).Select(x => _pinIdTable[x.pin_id]).ToList();
-			return results;
+			return _dbAccessMgr.SelectPin(name, name, name).Select(x => _pinIdTable[x.pin_id]).ToList();
 		}
 
 		/// <summary>

@@ -39,10 +39,10 @@ namespace JALSADEX
         /// <summary>
         /// PinのIdをセット
         /// </summary>
-        /// <param name="i"></param>
-        public void SetId(string i)
+        /// <param name="id"></param>
+        public void SetId(string id)
         {
-            _pinId = i;
+            _pinId = id;
         }
 
         /// <summary>
@@ -164,8 +164,8 @@ namespace JALSADEX
             // The pin stays visible only when it is strictly inside the viewport and in front of
             // the camera (z > 0). Position + Offset is tested, not the transform. A hidden pin
             // reappears only when this is called again from outside.
-            bool flag = (viewPortPos.x > 0 && viewPortPos.x < 1) && (viewPortPos.y > 0 && viewPortPos.y < 1) && viewPortPos.z > 0;
-            gameObject.SetActive(flag);
+            bool isInView = (viewPortPos.x > 0 && viewPortPos.x < 1) && (viewPortPos.y > 0 && viewPortPos.y < 1) && viewPortPos.z > 0;
+            gameObject.SetActive(isInView);
         }
         
         /// <summary>

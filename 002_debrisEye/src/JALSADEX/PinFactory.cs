@@ -18,13 +18,13 @@ namespace JALSADEX
             _pinPrefab = pinPrefab;
         }
 
-        public T Create(Vector3 o, Quaternion q, Transform parent)
+        public T Create(Vector3 position, Quaternion rotation, Transform parent)
         {
             var instance = _resolver.Instantiate(_pinPrefab, parent);
             // World position and rotation are set after parenting, so they are not distorted by
             // the parent's transform.
-            instance.transform.position = o;
-            instance.transform.rotation = q;
+            instance.transform.position = position;
+            instance.transform.rotation = rotation;
             return instance;
         }
     }
