@@ -259,7 +259,7 @@ public class GLLineRenderer : MonoBehaviour
 
     void DrawLines()
     {
-        // lineMaterial must already exist here; it is only created through DrawOutLine.
+        // lineMaterial must already exist here; only Start and DrawOutLine create it.
         lineMaterial.SetPass(0);
         GL.Color(Color.white);
         GL.PushMatrix();
@@ -294,7 +294,7 @@ public class GLLineRenderer : MonoBehaviour
 
             // The arc radius is half the shorter arm, so the arc stays inside both arms. With arms
             // of length 4 and 10 the radius is 2.
-            var length = Mathf.Min(vMain.magnitude, vMain1.magnitude) * 0.5f;
+            var radius = Mathf.Min(vMain.magnitude, vMain1.magnitude) * 0.5f;
 
             var normalizedVMain = vMain.normalized;
             var normalizedVMain1 = vMain1.normalized;
@@ -307,7 +307,7 @@ public class GLLineRenderer : MonoBehaviour
                 // along the chord, not evenly spaced by angle. Opposite arms give a zero vector at
                 // the midpoint.
                 Vector3 intermediateVector = normalizedVMain + (normalizedVMain1 - normalizedVMain) / (dividedNumber - 1) * i;
-                var transformedVector = intermediateVector.normalized * length + _vertexes[1] + _offset;
+                var transformedVector = intermediateVector.normalized * radius + _vertexes[1] + _offset;
                 GL.Vertex3(transformedVector.x, transformedVector.y, transformedVector.z);
             }
         }
@@ -339,7 +339,6 @@ public class GLLineRenderer : MonoBehaviour
         // is.
         if (!lineMaterial)
         {
-            var shader = Shader.Find("Hidden/Internal-Colored");
             lineMaterial = _material;
             if(_categoryElement == "x")
             {
@@ -375,7 +374,7 @@ public class GLLineRenderer : MonoBehaviour
             lineMaterial.SetInt("_DstBlend", (int)UnityEngine.Rendering.BlendMode.OneMinusSrcAlpha);
             // turn off depth writes
             lineMaterial.SetInt("_Cull", (int)UnityEngine.Rendering.CullMode.Off);
-            lineMaterial.SetInt("_ZWrite", (int)0);
+            lineMaterial.SetInt("_ZWrite", 0);
             lineMaterial.SetInt("_ZTest", (int)UnityEngine.Rendering.CompareFunction.Disabled);
         }
     }
@@ -396,7 +395,7 @@ public class GLLineRenderer : MonoBehaviour
             triangleMaterial.SetInt("_DstBlend", (int)UnityEngine.Rendering.BlendMode.OneMinusSrcAlpha);
             // turn off depth writes
             triangleMaterial.SetInt("_Cull", (int)UnityEngine.Rendering.CullMode.Off);
-            triangleMaterial.SetInt("_ZWrite", (int)0);
+            triangleMaterial.SetInt("_ZWrite", 0);
             triangleMaterial.SetInt("_ZTest", (int)UnityEngine.Rendering.CompareFunction.Disabled);
         }
     }

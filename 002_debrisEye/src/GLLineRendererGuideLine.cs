@@ -109,7 +109,6 @@ public class GLLineRendererGuideLine : MonoBehaviour
         if (!lineMaterial)
         {
             Debug.Log(_categoryElement);
-            var shader = Shader.Find("Hidden/Internal-Colored");
             // As in GLLineRenderer, the material from Start is reused. _categoryElement is
             // readonly "default", so only the final else branch ever applies.
             lineMaterial = _material;

@@ -63,14 +63,13 @@ public class MeasureController : MonoBehaviour
     private void InitMeasure()
     {
         // Runs once from Start. A second run would throw on the duplicate dictionary keys.
-        var picker = _picker;
-        MeasureParam AreabtnParam = new MeasureParam(_areaBtn, SetAreaMode, picker);    //關｡ｬ髱｢遨阪・貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
-        MeasureParam LengthbtnParam = new MeasureParam(_lengthBtn, SetLengthMode, picker);    //髟ｷ縺・・貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
+        MeasureParam AreabtnParam = new MeasureParam(_areaBtn, SetAreaMode, _picker);    //關｡ｬ髱｢遨阪・貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
+        MeasureParam LengthbtnParam = new MeasureParam(_lengthBtn, SetLengthMode, _picker);    //髟ｷ縺・・貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
         // The clear button is stored under NONE, and its action SetStable turns every mode off.
-        MeasureParam StablebtnParam = new MeasureParam(_clearBtn, SetStable, picker);       //譛ｪ驕ｸ謚樔ｺ句ｮ溘・繝ｭ繧ｰ
-        MeasureParam HeightbtnParam = new MeasureParam(_heightBtn, SetHeightMode, picker);    //鬮倥＆縺ｮ貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
-        MeasureParam PointLinebtnParam = new MeasureParam(_pointLineBtn, SetPointLineMode, picker);//轤ｹ繧堤ｷ夊ｧ貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
-        MeasureParam AnglebtnParam = new MeasureParam(_angleBtn, SetAngleMode, picker);       //隗貞ｺｦ繝ｪ繧ｻ繝・ヨ貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
+        MeasureParam StablebtnParam = new MeasureParam(_clearBtn, SetStable, _picker);       //譛ｪ驕ｸ謚樔ｺ句ｮ溘・繝ｭ繧ｰ
+        MeasureParam HeightbtnParam = new MeasureParam(_heightBtn, SetHeightMode, _picker);    //鬮倥＆縺ｮ貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
+        MeasureParam PointLinebtnParam = new MeasureParam(_pointLineBtn, SetPointLineMode, _picker);//轤ｹ繧堤ｷ夊ｧ貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
+        MeasureParam AnglebtnParam = new MeasureParam(_angleBtn, SetAngleMode, _picker);       //隗貞ｺｦ繝ｪ繧ｻ繝・ヨ貂ｬ螳壹・繧ｹ繧ｯ繝ｪ繝励ヨ
 
         //_measureParams縺ｯ蝙九′繧ｻ繝・ヨ縺ｫ縺ｪ縺｣縺ｦ縺・ｋ縺ｪ繧蛾㍾隍・ｸ榊庄
         _measureParams.Add(MeasureMode.AREA, AreabtnParam);
@@ -104,9 +103,9 @@ public class MeasureController : MonoBehaviour
     }
 
     ///蜿ｯ隕門喧繝｡繝・そ繝ｼ繧ｸ
-    public void ChangeSprite(int num)
+    public void ChangeSprite(int iconIndex)
     {
-        this.gameObject.GetComponent<Image>().sprite = _icons[num];
+        this.gameObject.GetComponent<Image>().sprite = _icons[iconIndex];
     }
     /// <summary>
     /// Sends the NONE entry through ChangeStateTo, which flips its selection and runs SetStable,

@@ -186,8 +186,7 @@ public class PolygonController : MonoBehaviour
 
      public string ToJson()
      {
-        var jtv = new JsonToVertices(_vertexController.Vertices);
-        return jtv.ToVerticesJson();
+        return new JsonToVertices(_vertexController.Vertices).ToVerticesJson();
      }
 
      public bool HasVertices()

@@ -213,16 +213,14 @@ public class Vertex : MonoBehaviour
                     return true;
                 }
 
-                var pos = pickedPos;
-
                 // A zero position means the pick missed, so the click is ignored rather than
                 // placing a point at the origin.
-                if (pos == Vector3.zero)
+                if (pickedPos == Vector3.zero)
                 {
                     return true;
                 }
 
-                _edgeLine.AddVertex(pos);
+                _edgeLine.AddVertex(pickedPos);
 
                 // The first point seeds all three guide vertices at the same spot; later points
                 // move the guide ends to the first and latest vertices.
@@ -380,9 +378,7 @@ public class Vertex : MonoBehaviour
                     return true;
                 }
 
-                var pos = pickedPos;
-
-                if (pos == Vector3.zero)
+                if (pickedPos == Vector3.zero)
                 {
                     return true;
                 }
@@ -399,7 +395,7 @@ public class Vertex : MonoBehaviour
                         _measurementValues.Visible(false);
                     }
 
-                    CommonUtility.BaseScript.DeleteChildrenOf(_vertexUIParent.transform);
+                    CommonUtility.BaseScript.DeleteChildrenOf(_vertexUIParent);
                 }
 
                 // Vertex 0 is the first click, vertex 1 the second and vertex 2 the third; the arc
@@ -407,17 +403,17 @@ public class Vertex : MonoBehaviour
                 switch(_edgeLine.VertexCount)
                 {
                     case 0:
-                        _edgeLine.AddVertex(pos);
-                        _guideLine.AddVertices(new Vector3[]{ pos, pos });
+                        _edgeLine.AddVertex(pickedPos);
+                        _guideLine.AddVertices(new Vector3[]{ pickedPos, pickedPos });
                         break;
                     case 1:
-                        _edgeLine.AddVertex(pos);
+                        _edgeLine.AddVertex(pickedPos);
                         _arcLine.Clear();
                         _guideLine.Clear();
-                        _guideLine.AddVertices(new Vector3[]{ pos, pos });
+                        _guideLine.AddVertices(new Vector3[]{ pickedPos, pickedPos });
                         break;
                     case 2:
-                        _edgeLine.AddVertex(pos);
+                        _edgeLine.AddVertex(pickedPos);
                         _guideLine.Clear();
                         // Arc radius is half the shorter leg, so the arc stays inside both legs;
                         // legs of 4 and 6 give a radius of 2.
@@ -518,13 +514,13 @@ public class Vertex : MonoBehaviour
             _guideLine.Clear();
         }
 
-        public void PlotVertexForLength(Vector3 ppos)
+        public void PlotVertexForLength(Vector3 pickedPos)
         {
 
             //2つ目以降の点をプレビュー表示する
             if(_guideLine.VertexCount == 2)
             {
-                _guideLine.UpdateVertex(1, ppos);
+                _guideLine.UpdateVertex(1, pickedPos);
 			}
 
 			// While a segment is complete the label turns every frame to follow the line's
@@ -543,9 +539,7 @@ public class Vertex : MonoBehaviour
                     return;
                 }
 
-                var pos = ppos;
-
-                if (pos == Vector3.zero)
+                if (pickedPos == Vector3.zero)
                 {
                     return;
                 }
@@ -572,17 +566,17 @@ public class Vertex : MonoBehaviour
                 if(_edgeLine.VertexCount == 0) // 新規計測点の場合
                 {
                     // 始点を計測ラインに追加する
-                    AddPointToMeasurementLine(pos);
+                    AddPointToMeasurementLine(pickedPos);
                     ClearLineElement();
 
-                    _guideLine.AddVertex(pos);
-                    _guideLine.AddVertex(pos);
+                    _guideLine.AddVertex(pickedPos);
+                    _guideLine.AddVertex(pickedPos);
                     _guideLine.enabled = true;
                 }
                 else // 三次元位置情報が入っている場合は終点とみなす
                 {
                     // 終点を計測ラインに追加する
-                    AddPointToMeasurementLine(pos);
+                    AddPointToMeasurementLine(pickedPos);
 
                     // 線を表示する
                     ShowLengthValue(_edgeLine);
@@ -617,19 +611,19 @@ public class Vertex : MonoBehaviour
         private void ShowLineElement()
         {
             var p0 = _edgeLine.Vertices[0];
-            var p1 = _edgeLine.Vertices[1] - _edgeLine.Vertices[0];
+            var delta = _edgeLine.Vertices[1] - _edgeLine.Vertices[0];
 
             _elemLineX.Clear();
             _elemLineX.AddVertex(p0);
-            _elemLineX.AddVertex(p0 + new Vector3(p1.x, 0f, 0f));
+            _elemLineX.AddVertex(p0 + new Vector3(delta.x, 0f, 0f));
 
             _elemLineY.Clear();
-            _elemLineY.AddVertex(p0 + new Vector3(p1.x, 0f, 0f));
-            _elemLineY.AddVertex(p0 + new Vector3(p1.x, p1.y, 0f));
+            _elemLineY.AddVertex(p0 + new Vector3(delta.x, 0f, 0f));
+            _elemLineY.AddVertex(p0 + new Vector3(delta.x, delta.y, 0f));
 
             _elemLineZ.Clear();
-            _elemLineZ.AddVertex(p0 + new Vector3(p1.x, p1.y, 0f));
-            _elemLineZ.AddVertex(p0 + p1);
+            _elemLineZ.AddVertex(p0 + new Vector3(delta.x, delta.y, 0f));
+            _elemLineZ.AddVertex(p0 + delta);
         }
 
         private void ClearLineElement()

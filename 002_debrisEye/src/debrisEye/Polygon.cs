@@ -130,7 +130,7 @@ namespace debrisEye
         {
             // Measured on the original 3D points, so a slanted polygon gets its true area rather
             // than its projected one.
-            return verticesList.Sum(v => fo(v[0], v[1], v[2]));
+            return verticesList.Sum(v => TriangleArea(v[0], v[1], v[2]));
         }
 
         //重心はTriangleちゃうやん
@@ -167,15 +167,12 @@ namespace debrisEye
             return convexLists;
         }
 
-        /// <summary>
-        /// Assigning to Vector2 keeps x and y.
-        /// </summary>
         private Vector2[] ConvertToVector2From(Polygon2<EIK> monopoly)
         {
             var points = new Vector2[monopoly.Count];
             for (int j = 0; j < points.Length; j++)
             {
-                points[j] = monopoly[j].ToUnityVector3();
+                points[j] = monopoly[j].ToUnityVector2();
             }
             return points;
         }
@@ -382,7 +379,7 @@ namespace debrisEye
         /// <param name="b"></param>
         /// <param name="c"></param>
         /// <returns></returns>
-        internal static float fo(Vector3 a, Vector3 b, Vector3 c)
+        internal static float TriangleArea(Vector3 a, Vector3 b, Vector3 c)
         {
             // Half the cross product length: (0,0,0), (1,0,0), (0,1,0) gives 0.5.
             return 1f / 2f * Vector3.Cross(a - b, a - c).magnitude;

@@ -58,9 +58,9 @@ namespace debrisEye
             {
                 // プロジェクションが正射影のとき。
                 // orthographicSize = Frustumの高さの半分
-                float frostSize = Camera.main.orthographicSize;
+                float orthoSize = Camera.main.orthographicSize;
                 // E.g. an orthographicSize of 5 with _orgOrthoSize 0.05 gives a scale of 0.25.
-                transform.localScale = _orgOrthoSize * frostSize * Vector3.one;
+                transform.localScale = _orgOrthoSize * orthoSize * Vector3.one;
             }
         }
 
