@@ -74,7 +74,7 @@ public class CreateSceneBtn : MonoBehaviour{
          float axisY = _jalsadexMgr.SliderY.GetComponentInChildren<Slider>(true).value;
          var unclippedModels = _psPlayController.GetUnclippedModels();
          var hideModels = _psPlayController.GetHideModels();
-         var str = _inputFieldSaveAsName.text;
+         var captureName = _inputFieldSaveAsName.text;
          // OK leaves both buttons interactable; only close and SetCameraOff disable them.
          _btn.interactable = true;
          _closeBtn.interactable = true;
@@ -83,7 +83,7 @@ public class CreateSceneBtn : MonoBehaviour{
          if (_mode == Mode.ADD)
          {
              _dbAccessMgr.InsertCapture(
-                 Util.GetUUID(), str, Camera.main.transform.position, Camera.main.transform.eulerAngles,
+                 Util.GetUUID(), captureName, Camera.main.transform.position, Camera.main.transform.eulerAngles,
                  _jalsadexMgr.MemopinDisplayState,
                  _jalsadexMgr.DosepinDisplayState,
                  clippingBool,
@@ -96,7 +96,7 @@ public class CreateSceneBtn : MonoBehaviour{
          {
              _dbAccessMgr.UpdateCapture(
                  _renameId,
-                 str,
+                 captureName,
                  _jalsadexMgr.MemopinDisplayState,
                  _jalsadexMgr.DosepinDisplayState,
                  clippingBool,

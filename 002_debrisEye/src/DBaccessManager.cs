@@ -527,16 +527,16 @@ public class DBaccessManager : MonoBehaviour
         _dbManager.Execute(query, fileId);
         Debug.Log(query);
     }
-    public void SetDoseVisible(string id, bool b)
+    public void SetDoseVisible(string id, bool visible)
     {
         // Visibility is stored as an integer, 1 or 0, the same way the insert methods store it.
-        int intValue = b ? 1 : 0;
+        int intValue = visible ? 1 : 0;
         string query = "UPDATE dose_pin SET visible = ? WHERE dose_id = ?";
         _dbManager.Execute(query, intValue, id);
     }
-    public void SetPinVisible(string id, bool b)
+    public void SetPinVisible(string id, bool visible)
     {
-        int intValue = b ? 1 : 0;
+        int intValue = visible ? 1 : 0;
         string query = "UPDATE pin SET visible = ? WHERE pin_id = ?";
         _dbManager.Execute(query, intValue, id);
     }

@@ -88,9 +88,9 @@ public class MemoComponent : MonoBehaviour
         return _memoText.text;
     }
 
-    public void SetId(string i)
+    public void SetId(string id)
     {
-        memoId = i;
+        memoId = id;
     }
 
     public string getId()
@@ -165,14 +165,14 @@ public class MemoComponent : MonoBehaviour
     /// </summary>
     public void AddMemo(string pinId)
     {
-        string content = _dbAccessMgr.InsertMemo(MemoText(), memoURL, pinId, "");
-        memoId = content;
+        string newMemoId = _dbAccessMgr.InsertMemo(MemoText(), memoURL, pinId, "");
+        memoId = newMemoId;
         this.addFlg = false;
         for (int i = 0; i < transform.GetChild(2).childCount; i++)
         {
             if (transform.GetChild(2).transform.GetChild(i).GetComponent<ThumbnailComponent>())
             {
-                transform.GetChild(2).transform.GetChild(i).GetComponent<ThumbnailComponent>().SetThumbnail(content);
+                transform.GetChild(2).transform.GetChild(i).GetComponent<ThumbnailComponent>().SetThumbnail(newMemoId);
             }
         }
 
@@ -226,7 +226,7 @@ public class MemoComponent : MonoBehaviour
         // too.
         if (Path.GetFileName(name) != ""){
             if (File.Exists(name)){
-                // Through the shell, as Unity's runtime does: the desktop opens it with its application.
+                // Through the shell, so the desktop opens it with its application.
                 Process.Start(new ProcessStartInfo(name) { UseShellExecute = true });
             }
         }

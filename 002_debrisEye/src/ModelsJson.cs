@@ -5,9 +5,9 @@ public class ModelsJson
 {
     public List<string> models;
 
-    public ModelsJson(List<string> cms)
+    public ModelsJson(List<string> modelNames)
     {
-        models = cms;
+        models = modelNames;
     }
 
     public string ToModelsJson()

@@ -95,8 +95,8 @@ public class PDosePanelSetter : MonoBehaviour
         _dosePosZ.text = p.z.ToString("F3");
     }
 
-    public void SetDoseSwitchBtnInteractible(bool b)
+    public void SetDoseSwitchBtnInteractible(bool interactable)
     {
-        _dosePinSwitchDisplayBtn.interactable = b;
+        _dosePinSwitchDisplayBtn.interactable = interactable;
     }
 }

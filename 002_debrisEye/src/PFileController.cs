@@ -28,14 +28,14 @@ public class PFileController
     /// Example: memoId "3", fileId "7", "a.png" gives "mId3_fId7_a.png". GetRealName strips these
     /// prefixes to get back "a.png".
     /// </summary>
-    public string MakeUniqueFileName(string memoId, string fileId, string filePath)
+    public string MakeUniqueFileName(string memoId, string fileId, string fileName)
     {
-        return "mId" + memoId + "_" + "fId" + fileId + "_" + filePath;
+        return "mId" + memoId + "_" + "fId" + fileId + "_" + fileName;
     }
 
-    public string BuildSavePath(string filePath, string memoId, string fileId)
+    public string BuildSavePath(string fileName, string memoId, string fileId)
     {
-        return JALSADEX.Util.BuildAttachFolderPath(MakeUniqueFileName(memoId, fileId, filePath));
+        return JALSADEX.Util.BuildAttachFolderPath(MakeUniqueFileName(memoId, fileId, fileName));
     }
 
     public string GetRealName(string s)

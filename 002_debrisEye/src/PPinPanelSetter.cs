@@ -54,24 +54,24 @@ public class PPinPanelSetter : MonoBehaviour
     private Vector2 _sNameIFieldSize { get; set; }
     ///////////////////////////////////////ここまで///////////////////////////////////////////////////
 
-    public PPinPanelSetter(InputField doseNameInputField, TMP_InputField doseOffsetX, TMP_InputField doseOffsetY,
-        TMP_InputField doseOffsetZ, TMP_InputField dosePosX,
-        TMP_InputField dosePosY, TMP_InputField dosePosZ, Button dosePinSwitchDisplayBtn
-        , Button doseDeleteBtn, RectTransform memoExpandBtnRect,
+    public PPinPanelSetter(InputField pinNameInputField, TMP_InputField pinOffsetX, TMP_InputField pinOffsetY,
+        TMP_InputField pinOffsetZ, TMP_InputField pinPosX,
+        TMP_InputField pinPosY, TMP_InputField pinPosZ, Button pinSwitchDisplayBtn
+        , Button pinDeleteBtn, RectTransform memoExpandBtnRect,
         RectTransform memoScrollViewRect, RectTransform memonameInputFieldRect,
         RectTransform panelRect, Transform memosParent,
         Slider pinSlider, TMP_InputField pinScaleValue, RectTransform panelBgRect)
     {
-        _pinNameInputField = doseNameInputField;
-        _pinOffsetX = doseOffsetX;
-        _pinOffsetY = doseOffsetY;
-        _pinOffsetZ = doseOffsetZ;
-        _pinPosX = dosePosX;
-        _pinPosY = dosePosY;
-        _pinPosZ = dosePosZ;
+        _pinNameInputField = pinNameInputField;
+        _pinOffsetX = pinOffsetX;
+        _pinOffsetY = pinOffsetY;
+        _pinOffsetZ = pinOffsetZ;
+        _pinPosX = pinPosX;
+        _pinPosY = pinPosY;
+        _pinPosZ = pinPosZ;
 
-        _pinPinSwitchDisplayBtn = dosePinSwitchDisplayBtn;
-        _pinDeleteBtn = doseDeleteBtn;
+        _pinPinSwitchDisplayBtn = pinSwitchDisplayBtn;
+        _pinDeleteBtn = pinDeleteBtn;
 
         _memoExpandBtnRect = memoExpandBtnRect;
         _memoScrollViewRect = memoScrollViewRect;
@@ -155,9 +155,9 @@ public class PPinPanelSetter : MonoBehaviour
         _pinNameInputField.text = name;
     }
 
-    public void SetPinSwitchBtnInteractible(bool b)
+    public void SetPinSwitchBtnInteractible(bool interactable)
     {
-        _pinPinSwitchDisplayBtn.interactable = b;
+        _pinPinSwitchDisplayBtn.interactable = interactable;
     }
 
     public void ScaleMemoField(bool flg)

@@ -119,10 +119,10 @@ public class PinTabController : MonoBehaviour
     private void ResetPanel()
     {
         // JALSADEXMgr is looked up among the parents on each call, not taken from jalsadexMgrClass.
-        var panel = GetComponentInParent<JALSADEXMgr>();
-        panel.SwitchInteractable(false);
-        panel.ResetPanelOfDose(); 
-        panel.ResetPanelOfMemo();
+        var jalsadexMgr = GetComponentInParent<JALSADEXMgr>();
+        jalsadexMgr.SwitchInteractable(false);
+        jalsadexMgr.ResetPanelOfDose(); 
+        jalsadexMgr.ResetPanelOfMemo();
     }
 
     private void ResetPins()

@@ -132,13 +132,12 @@ namespace CommonUtility
             var ped = new PointerEventData(EventSystem.current); ped.position = Input.mousePosition;
             EventSystem.current.RaycastAll(ped, hits);
 
-            List<GameObject> ignoreGameObject = gameObjects;
             // Returns null if anything on layer 5, or any listed object, is under the pointer.
             if (OnPointerEnteredInUI(5))
             {
                 return null;
             }
-            foreach (var ignoreObj in ignoreGameObject)
+            foreach (var ignoreObj in gameObjects)
             {
                 if (hits.Select(x => x.gameObject).Contains(ignoreObj))
                 {
