@@ -242,13 +242,13 @@ public class DisplaySwitcherOfPerson : MonoBehaviour
         _personMenu.SetActive(!_personMenu.activeInHierarchy);
         // Sprite index 0 is used while the menu is hidden and 1 while it is shown, so icons needs
         // at least two entries.
-        int intValue = _personMenu.activeInHierarchy ? 1 : 0;
-        ChangeSprite(intValue);
+        int iconIndex = _personMenu.activeInHierarchy ? 1 : 0;
+        ChangeSprite(iconIndex);
     }
 
-    private void ChangeSprite(int num)
+    private void ChangeSprite(int iconIndex)
     {
-        gameObject.GetComponent<Image>().sprite = icons[num];
+        gameObject.GetComponent<Image>().sprite = icons[iconIndex];
     }
 
     public GameObject GetPersonMenu()
@@ -259,7 +259,7 @@ public class DisplaySwitcherOfPerson : MonoBehaviour
     public void ShowOffMenu()
     {
         _personMenu.SetActive(false);
-        int intValue = _personMenu.activeInHierarchy ? 1 : 0;
-        ChangeSprite(intValue);
+        int iconIndex = _personMenu.activeInHierarchy ? 1 : 0;
+        ChangeSprite(iconIndex);
     }
 }

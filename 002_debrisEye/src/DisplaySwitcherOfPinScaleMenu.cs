@@ -39,8 +39,8 @@ public class DisplaySwitcherOfPinScaleMenu : MonoBehaviour
         ChangeSprite(spriteNum);
     }
     
-    private void ChangeSprite(int num)
+    private void ChangeSprite(int iconIndex)
     {
-        gameObject.GetComponent<Image>().sprite = _icons[num];
+        gameObject.GetComponent<Image>().sprite = _icons[iconIndex];
     }
 }

@@ -18,13 +18,13 @@ public class DosePinFactory
     /// Spawn a Dose-Pin with a given parent.
     /// Constructor calls(VContainer) are injected automatically.
     /// </summary>
-    public PinOfDose Create(Vector3 o, Quaternion q, Transform parent, Transform polygonParent)
+    public PinOfDose Create(Vector3 position, Quaternion rotation, Transform parent, Transform polygonParent)
     {
         // Instantiating through the resolver injects the prefab's components, which plain
         // Instantiate would not do.
         var instance = _resolver.Instantiate(_dosePinPrefab, parent);
 
-        instance.transform.SetPositionAndRotation(o,q);
+        instance.transform.SetPositionAndRotation(position,rotation);
         
         // The pose is applied before Init runs, so Init sees the pin at its final position and
         // rotation.

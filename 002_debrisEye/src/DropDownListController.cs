@@ -25,7 +25,7 @@ public class DropDownListController : MonoBehaviour, ISelectHandler
     {
         // Assumes selects alternate between opening and closing the list. On each closing select,
         // the chosen option is copied into the label.
-        if ((GameObject)eventData.selectedObject == gameObject)
+        if (eventData.selectedObject == gameObject)
         {
             isListOn = !isListOn;
             if (!isListOn)
@@ -47,16 +47,16 @@ public class DropDownListController : MonoBehaviour, ISelectHandler
 
     void SetUser(Transform item)
     {
-        var name = item.GetComponent<UserUISwitcher>()._userID;
-        _dropDown.options.Add(new Dropdown.OptionData(name));
+        var userId = item.GetComponent<UserUISwitcher>()._userID;
+        _dropDown.options.Add(new Dropdown.OptionData(userId));
         SetHight(_template);
     }
 
     private void SetHight(GameObject obj)
     {
-        var oldHight = obj.GetComponent<RectTransform>().sizeDelta;
+        var oldSize = obj.GetComponent<RectTransform>().sizeDelta;
         // 40 units per option, for example 3 users give height 120. It is recomputed after each
         // add, so the height tracks the count.
-        obj.GetComponent<RectTransform>().sizeDelta = new Vector2(oldHight.x, 40 * _dropDown.options.Count);
+        obj.GetComponent<RectTransform>().sizeDelta = new Vector2(oldSize.x, 40 * _dropDown.options.Count);
     }
 }

@@ -46,19 +46,19 @@ public class GradientController : MonoBehaviour
         _gradientCursolMenu.SetActive(!_gradientCursolMenu.activeInHierarchy);
         // icons must contain at least two entries: index 1 when the menu is shown and index 0 when
         // it is hidden.
-        int num = _gradientCursolMenu.activeInHierarchy == true ? 1 : 0;
-        ChangeSprite(num);
+        int iconIndex = _gradientCursolMenu.activeInHierarchy == true ? 1 : 0;
+        ChangeSprite(iconIndex);
     }
 
-    void ChangeSprite(int num){
-        this.gameObject.GetComponent<Image>().sprite  = icons[num];
+    void ChangeSprite(int iconIndex){
+        this.gameObject.GetComponent<Image>().sprite  = icons[iconIndex];
     }
 
     public void ShowOffGradientCursol()
     {
         _gradientCursolMenu.SetActive(false);
-        int num = _gradientCursolMenu.activeInHierarchy == true ? 1 : 0;
-        ChangeSprite(num);
+        int iconIndex = _gradientCursolMenu.activeInHierarchy == true ? 1 : 0;
+        ChangeSprite(iconIndex);
     }
 
     /// <summary>

@@ -116,9 +116,9 @@ public class HighLightModel : MonoBehaviour
     private void InitHighlight(GameObject gameobj)
     {
         if (_meshRenderer == null) { return; }
-        foreach (var materials in _meshRenderer.materials)
+        foreach (var material in _meshRenderer.materials)
         {
-            materials.SetColor("_Color", new Color(0f, 0f, 0f, 1f));
+            material.SetColor("_Color", new Color(0f, 0f, 0f, 1f));
         }
         _meshRenderer = null;
     }
@@ -184,15 +184,15 @@ public class HighLightModel : MonoBehaviour
                 Color mineGreen = GetColorFrom("#6ED1A7");
                 if(_meshRenderer)
                 {
-                    foreach (var materials in _meshRenderer.materials)
+                    foreach (var material in _meshRenderer.materials)
                     {
-                        materials.SetColor("_Color", new Color(0f, 0f, 0f, 1f));
+                        material.SetColor("_Color", new Color(0f, 0f, 0f, 1f));
                     }
                 }
                 _meshRenderer = gameobj.GetComponent<MeshRenderer>();
-                foreach (var materials in _meshRenderer.materials)
+                foreach (var material in _meshRenderer.materials)
                 {
-                    materials.SetColor("_Color", new Color(mineGreen.r, mineGreen.g, mineGreen.b, 0.5f));
+                    material.SetColor("_Color", new Color(mineGreen.r, mineGreen.g, mineGreen.b, 0.5f));
                 }
             }
             else
@@ -298,9 +298,9 @@ public class HighLightModel : MonoBehaviour
                         //以下の処理はshaderと親子構造の判定結果の組み合わせ次第では不要な場合もある。
                         if (!_psPlayController.GetModelDictionary().ContainsKey(hitObj)) { continue; }
                         _psPlayController.UnSelectAll();
-                        var prefab = _psPlayController.GetModelDictionary()[hitObj];
-                        prefab.Select();
-                        prefab.Focus();
+                        var checkBox = _psPlayController.GetModelDictionary()[hitObj];
+                        checkBox.Select();
+                        checkBox.Focus();
                         
                         var parent = GetParent( hitObj , motherModel );
                         if(parent) 

@@ -75,13 +75,13 @@ public class PRaycastHitGetter
         return GetRaycastHit(clippingBox, GetClickedPointRay());
     }
 
-    public bool InClippingBox(GameObject clippingBox, RaycastHit ray)
+    public bool InClippingBox(GameObject clippingBox, RaycastHit hit)
     {
         Vector3 localP;
         Matrix4x4 matrix = GetMatrix(clippingBox);
         // This gives the hit point in box-local space, where the box spans -0.5 to 0.5 on each
         // axis, because TRS uses localScale as size.
-        matrix = matrix.inverse * RayMatrix(ray);
+        matrix = matrix.inverse * RayMatrix(hit);
         localP = matrix.GetPosition();
 
         return Mathf.Abs(localP.x) <= 0.5f && Mathf.Abs(localP.y) <= 0.5f && Mathf.Abs(localP.z) <= 0.5f;
@@ -110,10 +110,10 @@ public class PRaycastHitGetter
         return Matrix4x4.TRS(Vector3.zero, Quaternion.Euler(0, 0, 0), Vector3.one);
     }
 
-    private Matrix4x4 RayMatrix(RaycastHit ray)
+    private Matrix4x4 RayMatrix(RaycastHit hit)
     {
         // Only the position of this matrix is used by InClippingBox, so the camera rotation and
         // scale do not affect the result.
-        return Matrix4x4.TRS(ray.point, Camera.main.transform.rotation, Camera.main.transform.localScale);
+        return Matrix4x4.TRS(hit.point, Camera.main.transform.rotation, Camera.main.transform.localScale);
     }
 }

@@ -49,16 +49,14 @@ public class PinScaleController : MonoBehaviour
     {
         foreach (var _pin in _dosePins.GetComponentsInChildren<PinOfDose>())
         {
-            var objScale = _pin.PinScale;
             // Final size is each pin's own PinScale times the global factor. For example, 0.5 * 2
             // gives 1.
-            _pin.gameObject.GetComponent<RectTransform>().localScale = Vector3.one * objScale * allpinScale;
+            _pin.gameObject.GetComponent<RectTransform>().localScale = Vector3.one * _pin.PinScale * allpinScale;
         }
 
         foreach (var _memo in _memoPins.GetComponentsInChildren<PinOfMemo>())
         {
-            var objScale = _memo.PinScale;
-            _memo.gameObject.GetComponent<RectTransform>().localScale = Vector3.one * objScale * allpinScale;
+            _memo.gameObject.GetComponent<RectTransform>().localScale = Vector3.one * _memo.PinScale * allpinScale;
         }
     }
 }

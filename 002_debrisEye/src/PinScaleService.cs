@@ -15,15 +15,14 @@ public class PinScaleService : MonoBehaviour
     //ピンの大きさ変更関数
     public void SetPinScaleService(GameObject targetPin)
     {
-        AddListenerToInputField(targetPin);
         AddListenerToSlider(targetPin);
+        AddListenerToInputField(targetPin);
     }
 
     /// <summary>
-    /// Despite its name, this wires the slider. Old listeners are removed first, so only the latest
-    /// target pin reacts.
+    /// Wires the slider. Old listeners are removed first, so only the latest target pin reacts.
     /// </summary>
-    private void AddListenerToInputField(GameObject gameObj)
+    private void AddListenerToSlider(GameObject gameObj)
     {
         _pinScaleSlider.onValueChanged.RemoveAllListeners();
         _pinScaleSlider.onValueChanged.AddListener(v =>
@@ -36,10 +35,9 @@ public class PinScaleService : MonoBehaviour
         });
     }
 
-    private void AddListenerToSlider(GameObject gameObj)
+    private void AddListenerToInputField(GameObject gameObj)
     {
-       // Despite its name, this wires the input field, replacing the listener bound to any earlier
-       // pin.
+       // Wires the input field, replacing the listener bound to any earlier pin.
        _pinScaleInputField.onValueChanged.RemoveAllListeners();
         _pinScaleInputField.onValueChanged.AddListener(v =>
         {

@@ -30,11 +30,11 @@ public class RadioBtnService : MonoBehaviour
     {
         foreach(string name in _radioBtnName)
         {
-            GameObject g = Instantiate(_radioBtnPrefab, this.gameObject.transform);
-            g.GetComponentInChildren<Text>().text = name;
+            GameObject radioBtn = Instantiate(_radioBtnPrefab, this.gameObject.transform);
+            radioBtn.GetComponentInChildren<Text>().text = name;
             // The first toggle starts on.
-            if(_radioBtns.Count == 0) { g.GetComponent<Toggle>().isOn = true; }
-            _radioBtns.Add(g);
+            if(_radioBtns.Count == 0) { radioBtn.GetComponent<Toggle>().isOn = true; }
+            _radioBtns.Add(radioBtn);
         }
     }
 
@@ -46,7 +46,7 @@ public class RadioBtnService : MonoBehaviour
             {
                 
                 // The list is updated before SetToggle reads it.
-                SetNum(item, v);
+                SetSearchFlag(item, v);
                 SetToggle(v, item);
             });
         }
@@ -56,30 +56,30 @@ public class RadioBtnService : MonoBehaviour
     /// Prevents every toggle from being off at once: if none is left true, the one just changed is
     /// turned back on, which raises this handler again.
     /// </summary>
-    private void SetToggle(bool b, GameObject g)
+    private void SetToggle(bool isOn, GameObject radioBtn)
     {
-        bool flg = false;
-        foreach (bool btn in _psPlayController.bSearchList)
+        bool anySearchOn = false;
+        foreach (bool searchOn in _psPlayController.bSearchList)
         {
-            if (btn)
+            if (searchOn)
             {
-                flg = true;
+                anySearchOn = true;
             }
         }
-        if (flg)
+        if (anySearchOn)
         {
-            g.GetComponent<Toggle>().isOn = b;
+            radioBtn.GetComponent<Toggle>().isOn = isOn;
         }
         else
         {
-            g.GetComponent<Toggle>().isOn = true;
+            radioBtn.GetComponent<Toggle>().isOn = true;
         }
     }
 
-    private void SetNum(GameObject item, bool b)
+    private void SetSearchFlag(GameObject item, bool isOn)
     {
         // The index in _radioBtns must match bSearchList, so bSearchList needs at least as many
         // entries as there are names.
-        _psPlayController.bSearchList[_radioBtns.IndexOf(item)] = b;
+        _psPlayController.bSearchList[_radioBtns.IndexOf(item)] = isOn;
     }
 }

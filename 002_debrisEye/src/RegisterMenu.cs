@@ -57,8 +57,8 @@ public class RegisterMenu : MonoBehaviour
         }
 
         // Index into _icons: 1 for open, 0 for closed, so _icons needs at least two sprites.
-        int num = _menu.activeInHierarchy?1:0;
-        ChangeSprite(num);
+        int iconIndex = _menu.activeInHierarchy?1:0;
+        ChangeSprite(iconIndex);
 
         //ボタン内部の処理を有効無効
 
@@ -73,10 +73,10 @@ public class RegisterMenu : MonoBehaviour
     /// <summary>
     /// 1:open    0:close
     /// </summary>
-    /// <param name="num"></param>
-    void ChangeSprite(int num)
+    /// <param name="iconIndex"></param>
+    void ChangeSprite(int iconIndex)
     {
-        gameObject.GetComponent<Image>().sprite = _icons[num];
+        gameObject.GetComponent<Image>().sprite = _icons[iconIndex];
     }
 
     public void ResetMenu()

@@ -30,16 +30,16 @@ public class SetPersonSprite : MonoBehaviour
 
             // All images under the person canvas, not only person icons, get the unselected
             // sprite.
-            foreach (Image p in _personCanvas.GetComponentsInChildren<Image>())
+            foreach (Image image in _personCanvas.GetComponentsInChildren<Image>())
             {
-                p.sprite = _unSelectedSprite;
+                image.sprite = _unSelectedSprite;
             }
 
             // Only one sibling frame stays visible: all are turned off, then this one is turned
             // on.
-            foreach (SetPersonSprite p in gameObject.transform.parent.GetComponentsInChildren<SetPersonSprite>())
+            foreach (SetPersonSprite sibling in gameObject.transform.parent.GetComponentsInChildren<SetPersonSprite>())
             {
-                p.SetUnSelectedSprite();
+                sibling.SetUnSelectedSprite();
             }
 
             SetSelectedSprite();

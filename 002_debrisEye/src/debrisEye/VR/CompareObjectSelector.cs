@@ -112,7 +112,7 @@ namespace debrisEye.VR
             // The figure follows the pointer only while the menu is shown.
             if (_personMenu.activeInHierarchy)
             {
-                var res = pRaycastHitGetter.GetRaycastHit(_clippingBox).point;
+                var hitPoint = pRaycastHitGetter.GetRaycastHit(_clippingBox).point;
 
                 var img = _personReview.GetComponentInChildren<Image>();
 
@@ -126,7 +126,7 @@ namespace debrisEye.VR
                 {
                     // A hit point of exactly zero is taken as no hit. The image is hidden and the
                     // figure stays where it was.
-                    if (res == Vector3.zero)
+                    if (hitPoint == Vector3.zero)
                     {
                         img.enabled = false;
 
@@ -140,22 +140,22 @@ namespace debrisEye.VR
                         }
                     }
                 }
-                _personReview.transform.position = res;
+                _personReview.transform.position = hitPoint;
 
             }
         }
         void SetPerson()
         {
-            var res = pRaycastHitGetter.GetRaycastHit(_clippingBox).point;
+            var hitPoint = pRaycastHitGetter.GetRaycastHit(_clippingBox).point;
 
-            if (res == Vector3.zero)
+            if (hitPoint == Vector3.zero)
             {
                 return;
             }
 
             if (_person.GetComponentInChildren<Image>().mainTexture != null)
             {
-                _person.transform.position = res;
+                _person.transform.position = hitPoint;
 
             }
         }

@@ -13,9 +13,9 @@ namespace debrisEye.VR
         /// </summary>
         public Texture GetMapInfo(Vector3 p)
         {
-            foreach (Transform p1 in transform)
+            foreach (Transform child in transform)
             {
-                if (p1.GetComponent<MapRegionCube>().GetMapImage(p, out var img))
+                if (child.GetComponent<MapRegionCube>().GetMapImage(p, out var img))
                 {
                     return img;
                 }
