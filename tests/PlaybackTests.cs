@@ -255,9 +255,9 @@ public class PlaybackTests
         Assert.Equal("     ", boltRow.Indent.text);
         Assert.Equal(1f, bolt.GetComponent<MeshRenderer>().material.GetFloat("_Clipping"));
 
-        scene.Click(debris.Btn);
+        scene.Click(debris.ExpandBtn);
         Assert.False(boltRow.gameObject.activeSelf);
-        scene.Click(debris.Btn);
+        scene.Click(debris.ExpandBtn);
         Assert.True(boltRow.gameObject.activeSelf);
         scene.Click(debris.VisibleToggle);
         Assert.False(scene.Model.activeSelf || boltRow.IsVisible);

@@ -33,7 +33,7 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     private List<GameObject> ticks = new List<GameObject>();
     private RectTransform rect;
     private bool isMoving;
-    private Vector2 initPos;
+    private Vector2 dragOffset;
     private float rangeMin;
     private float rangeMax;
 
@@ -108,12 +108,12 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     /// <summary>
     /// coloringFieldを変更する(ドロップダウンリストで選択)
     /// </summary>
-    public void ChangeRenderFields(int x)
+    public void ChangeRenderFields(int fieldIndex)
     {
         // Unity's bool conversion is false for a missing or destroyed component.
         if (apr)
         {
-            apr.coloringField = x;
+            apr.coloringField = fieldIndex;
 
             if (apr.coloringField >= 0)
             {
@@ -127,7 +127,7 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         }
         else if (ampr)
         {
-            ampr.renderField = x;
+            ampr.renderField = fieldIndex;
             barImage.GetComponent<RawImage>().texture = ampr.fields[ampr.renderField].colorMap;
             rangeMin = ampr.fields[ampr.renderField].range.x;
             rangeMax = ampr.fields[ampr.renderField].range.y;
@@ -150,7 +150,7 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
         isMoving = (eventData.position.y - transform.position.y) /
             (rect.sizeDelta.y * Screen.height / defaultWindowHeight) < threshold;
         // The offset is kept so the bar does not jump to put its position under the pointer.
-        initPos = eventData.position - (Vector2)transform.position;
+        dragOffset = eventData.position - (Vector2)transform.position;
     }
 
     /// <summary>
@@ -160,7 +160,7 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         if (isMoving)
         {
-            transform.position = eventData.position - initPos;
+            transform.position = eventData.position - dragOffset;
         }
         else
         {
@@ -183,15 +183,15 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         // One tick per 60 units minus one. Example: height 300 gives 4 ticks, and anything under
         // 120 gives none.
-        int num = Mathf.Max(0, (int)(rect.sizeDelta.y / ticksSpace) - 1);
+        int tickCount = Mathf.Max(0, (int)(rect.sizeDelta.y / ticksSpace) - 1);
 
         // Existing ticks are reused; only the difference is created or destroyed.
-        while (ticks.Count < num)
+        while (ticks.Count < tickCount)
         {
             CreateTick();
         }
 
-        while (ticks.Count > num)
+        while (ticks.Count > tickCount)
         {
             DestroyTick();
         }
@@ -228,14 +228,14 @@ public class PsColorBar : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDr
     {
         foreach ((GameObject tick, int index) in ticks.Select((tick, index) => (tick, index)))
         {
-            RectTransform rect = tick.transform.GetComponent<RectTransform>();
+            RectTransform tickRect = tick.transform.GetComponent<RectTransform>();
             // Ticks split the height into Count + 1 equal gaps, leaving the ends to the min and
             // max labels. Example: 4 ticks on height 300 sit at 60, 120, 180 and 240; range 0..1
             // labels them 0.2, 0.4, 0.6 and 0.8.
-            rect.localPosition = new Vector2(rect.localPosition.x, this.rect.sizeDelta.y * (index + 1) / (ticks.Count + 1));
-            float num = rangeMin + ((rangeMax - rangeMin) * (index + 1) / (ticks.Count + 1));
+            tickRect.localPosition = new Vector2(tickRect.localPosition.x, rect.sizeDelta.y * (index + 1) / (ticks.Count + 1));
+            float tickValue = rangeMin + ((rangeMax - rangeMin) * (index + 1) / (ticks.Count + 1));
             // The prefab's second child holds the label Text.
-            tick.transform.GetChild(1).gameObject.GetComponent<Text>().text = num.ToString(numberFormat);
+            tick.transform.GetChild(1).gameObject.GetComponent<Text>().text = tickValue.ToString(numberFormat);
         }
     }
 

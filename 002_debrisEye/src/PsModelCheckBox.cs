@@ -17,7 +17,7 @@ public class PsModelCheckBox : MonoBehaviour
 
     private GameObject _model;
     public List<GameObject> Children { get; set; } = new();
-    public List<GameObject> Parent { get; set; } = new();
+    public List<GameObject> Ancestors { get; set; } = new();
 
     public int HierarchyLevel { get; set; }
     public bool _isExpand = false;
@@ -26,7 +26,7 @@ public class PsModelCheckBox : MonoBehaviour
     public Toggle VisibleToggle => _viewToggle;
     public Toggle ClippingToggle => _clippingToggle;
     public Button TitleBtn => _titleBtn;
-    public Button Btn => _expandButton;
+    public Button ExpandBtn => _expandButton;
     public Text Indent => _indent;
 
     public float PrefferdWidth()

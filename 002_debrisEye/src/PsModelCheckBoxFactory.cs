@@ -23,27 +23,27 @@ public class PsModelCheckBoxFactory
         ui.Init(model);
 
         // Resolved once per row and captured by every handler below.
-        PsPlayController ps = _resolver.Resolve<PsPlayController>();
+        PsPlayController playController = _resolver.Resolve<PsPlayController>();
 
         ui.VisibleToggle.onValueChanged.AddListener(x => {
-            ps.ChangeValueOfChildren(model, x);
+            playController.ChangeValueOfChildren(model, x);
             ui.ShowModel(x);
         });
 
         ui.ClippingToggle.onValueChanged.AddListener(x => {
             // Clipping is set on the model itself, then on its children.
-            ps.SetClipping(model, x);
-            ps.ChangeClippingOfChildren(model, x);
+            playController.SetClipping(model, x);
+            playController.ChangeClippingOfChildren(model, x);
         });
 
         ui.TitleBtn.onClick.AddListener(() =>
         {
-            var hl = _resolver.Resolve<HighLightModel>();
+            var highlightModel = _resolver.Resolve<HighLightModel>();
             // All selections are cleared first. A result of 1 from SetTestMaterial leaves this row
             // unselected.
-            ps.UnSelectAll();
-            var isSelect = hl.SetTestMaterial(model);
-            if (isSelect == 1f)
+            playController.UnSelectAll();
+            var alpha = highlightModel.SetTestMaterial(model);
+            if (alpha == 1f)
             {
                 ui.UnSelect();
             }
@@ -53,18 +53,18 @@ public class PsModelCheckBoxFactory
             }
         });
 
-        ui.Btn.onClick.AddListener(() =>
+        ui.ExpandBtn.onClick.AddListener(() =>
         {
             // The arrow state and the children's active state are switched together.
             if (ui.IsExpand)
             {
                 ui.Collapse();
-                ps.ChangeChildrenActive(model, false);
+                playController.ChangeChildrenActive(model, false);
             }
             else
             {
                 ui.Expand();
-                ps.ChangeChildrenActive(model, true);
+                playController.ChangeChildrenActive(model, true);
             }
         });
 

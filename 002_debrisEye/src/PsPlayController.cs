@@ -311,7 +311,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
                 // gives floor(31.5) / 30 = 1.0333 s, so scrubbing always lands on a frame
                 // boundary. The time is only written while paused, so the slider cannot fight
                 // running playback.
-                psModel.Director.time = Mathf.Floor((float)slider.value * fps) / fps;
+                psModel.Director.time = Mathf.Floor(slider.value * fps) / fps;
             }
         });
 
@@ -501,10 +501,10 @@ public class PsPlayController : MonoBehaviour, IPsObject
             StringReader reader = new StringReader(timeFile.text);
             while (reader.Peek() != -1)
             {
-                var line = reader.ReadLine().Split(',')[0];
+                var firstColumn = reader.ReadLine().Split(',')[0];
 
                 float timeValue;
-                if (float.TryParse(line, out timeValue))
+                if (float.TryParse(firstColumn, out timeValue))
                 {
                     times.Add(timeValue);
                 }
@@ -572,8 +572,8 @@ public class PsPlayController : MonoBehaviour, IPsObject
     //Dose IDで検索を行う
     public void SearchDose()
     {
-        string fild = _textFieldName.text;
-        var pins = JALSADEXMgr.SearchDoseBySearchField(fild);
+        string searchText = _textFieldName.text;
+        var pins = JALSADEXMgr.SearchDoseBySearchField(searchText);
         foreach (PinOfDose pin in pins)
         {
             var objectPin = Instantiate(_btnPrefab, Vector3.zero, Quaternion.identity, _btnParent.transform);
@@ -593,9 +593,8 @@ public class PsPlayController : MonoBehaviour, IPsObject
     //メモで検索を行う
     public void SearchMemo()
     {
-        var component = _textFieldName.GetComponent<Text>();
-        string fild = _textFieldName.text;
-        var pins = JALSADEXMgr.SearchPinsBySearchField(fild);
+        string searchText = _textFieldName.text;
+        var pins = JALSADEXMgr.SearchPinsBySearchField(searchText);
         foreach (PinOfMemo pin in pins)
         {
             var objectPin = Instantiate(_btnPrefab, Vector3.zero, Quaternion.identity, _btnParent.transform);
@@ -1088,7 +1087,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
     [SerializeField] private GameObject _indentPrefab;
     [SerializeField, FormerlySerializedAs("DropBtn")] private GameObject _expandBtn;
     [SerializeField] private GameObject _modelCheckBoxPrefab;
-    private readonly Dictionary<GameObject, PsModelCheckBox> _modelDictionary2 = new();
+    private readonly Dictionary<GameObject, PsModelCheckBox> _modelDictionary = new();
     private readonly Dictionary<string, PsModelCheckBox> _checkboxUIListByName = new();
 
     [Inject]
@@ -1128,7 +1127,6 @@ public class PsPlayController : MonoBehaviour, IPsObject
         for (int i = 0; i < models.Count; i++)
         {
             GameObject model = models[i];
-            string path = model.name;
 
             var meshRenderer = model.GetComponent<MeshRenderer>();
             var materialSelector = model.GetComponent<PsMaterialSelector>();
@@ -1176,30 +1174,30 @@ public class PsPlayController : MonoBehaviour, IPsObject
                 }
             }
 
-            AttachListUI2(model, checkBoxUI);
+            AttachListUI(model, checkBoxUI);
         }
 
         scrollViewContents[index].transform.GetComponent<RectTransform>().sizeDelta = new Vector2(ScrollPanelWidth, 0);
 
-        // This runs after the loop because full paths need every model's Parent list, which is
+        // This runs after the loop because full paths need every model's Ancestors list, which is
         // complete only once all models are registered.
-        foreach (var x in _modelDictionary2)
+        foreach (var x in _modelDictionary)
         {
             var fullPath = GetFullPathInScene(x.Key);
-            _checkboxUIListByName[fullPath] = _modelDictionary2[x.Key];
+            _checkboxUIListByName[fullPath] = _modelDictionary[x.Key];
         }
     }
 
     private string GetFullPathInScene(GameObject model)
     {
-        // Parent is stored nearest first, so it is reversed to give a root-to-leaf path joined by
-        // '/'. Paths are used as keys for saved hide and unclip lists.
-        return string.Join('/', _modelDictionary2[model].Parent.Select(p => p.name).Reverse().Append(model.name));
+        // Ancestors are stored nearest first, so the list is reversed to give a root-to-leaf path
+        // joined by '/'. Paths are used as keys for saved hide and unclip lists.
+        return string.Join('/', _modelDictionary[model].Ancestors.Select(p => p.name).Reverse().Append(model.name));
     }
 
-    void AttachListUI2(GameObject model, PsModelCheckBox checkBoxUI)
+    void AttachListUI(GameObject model, PsModelCheckBox checkBoxUI)
     {
-        _modelDictionary2.Add(model, checkBoxUI);
+        _modelDictionary.Add(model, checkBoxUI);
         // Models arrive in GetComponentsInChildren order, with parents before children. The
         // ancestor checks here can only see models that are already registered.
         BuildModelHierarchy(model);
@@ -1214,23 +1212,23 @@ public class PsPlayController : MonoBehaviour, IPsObject
         }
         var m = model;
         // This walks up the hierarchy. Each step raises the level and records the ancestor in
-        // Parent. The model is added to the Children of its immediate parent entry each time that
+        // Ancestors. The model is added to the Children of its immediate parent entry each time that
         // entry is found. The walk ends when ConfirmParent returns null, at the _models root or at
         // a parent that is not listed.
         while (m != null) {
-            _modelDictionary2[model].HierarchyLevel++;
+            _modelDictionary[model].HierarchyLevel++;
             var directParent = m.transform.parent;
             if (directParent != null)
             {
                 var parentModel = directParent.gameObject;
-                if (_modelDictionary2.ContainsKey(parentModel))
+                if (_modelDictionary.ContainsKey(parentModel))
                 {
-                    _modelDictionary2[parentModel].Children.Add(model);
+                    _modelDictionary[parentModel].Children.Add(model);
                 }
                 m = ConfirmParent(m);
                 if (m)
                 {
-                    _modelDictionary2[model].Parent.Add(m);
+                    _modelDictionary[model].Ancestors.Add(m);
                 }
             }
         }
@@ -1245,10 +1243,10 @@ public class PsPlayController : MonoBehaviour, IPsObject
             return null;
         }
         //親が存在するか + 表示テスト項目に含まれてるか
-        bool confirmParent = model.transform.parent;
-        bool confirmParent2 = _modelDictionary2.ContainsKey(model.transform.parent.gameObject);
+        bool hasParent = model.transform.parent;
+        bool isParentListed = _modelDictionary.ContainsKey(model.transform.parent.gameObject);
         //共に存在が確認された場合
-        if(confirmParent && confirmParent2)
+        if(hasParent && isParentListed)
             //親に設定
             return model.transform.parent.gameObject;
         //存在しない場合
@@ -1257,7 +1255,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
 
     public void UnSelectAll()
     {
-        foreach (var model in _modelDictionary2.Values)
+        foreach (var model in _modelDictionary.Values)
         {
             model.UnSelect();
         }        
@@ -1265,37 +1263,35 @@ public class PsPlayController : MonoBehaviour, IPsObject
 
     void IndentChildren(GameObject model)
     {
-        string tmpStr = "";
+        string indent = "";
         // The level counts the steps walked, including the final one, so level 1 gets no indent.
         // Each deeper level adds five spaces.
-        for (int i = 1; i < _modelDictionary2[model].HierarchyLevel; i++)
+        for (int i = 1; i < _modelDictionary[model].HierarchyLevel; i++)
         {
-            tmpStr += "     ";
+            indent += "     ";
         }
-        _modelDictionary2[model].Indent.text = tmpStr;
+        _modelDictionary[model].Indent.text = indent;
     }
 
-    public void ChangeValueOfChildren(GameObject model, bool x)
+    public void ChangeValueOfChildren(GameObject model, bool visible)
     {
-        var _parentModel = _modelDictionary2[model];
-        foreach (var child in _parentModel.Children)
+        foreach (var child in _modelDictionary[model].Children)
         {
-            _modelDictionary2[child].VisibleToggle.isOn = x;
+            _modelDictionary[child].VisibleToggle.isOn = visible;
         }
     }
 
-    public void ChangeClippingOfChildren(GameObject model, bool x)
+    public void ChangeClippingOfChildren(GameObject model, bool clipping)
     {
-        var _parentModel = _modelDictionary2[model];
-        foreach (var child in _parentModel.Children)
+        foreach (var child in _modelDictionary[model].Children)
         {
-            _modelDictionary2[child].ClippingToggle.isOn = x;
+            _modelDictionary[child].ClippingToggle.isOn = clipping;
         }
     }
 
     public void UpdateModelStatus(List<string> hideModels, List<string> unclippedModels)
     {
-        foreach (var x in _modelDictionary2)
+        foreach (var x in _modelDictionary)
         {
             var fullPath = GetFullPathInScene(x.Key);
             // The saved lists hold full paths. A model is shown or clipped unless its path appears
@@ -1307,12 +1303,12 @@ public class PsPlayController : MonoBehaviour, IPsObject
 
     public Dictionary<GameObject, PsModelCheckBox> GetModelDictionary()
     {
-        return _modelDictionary2;
+        return _modelDictionary;
     }
 
     public void ChangeChildrenActive(GameObject model, bool value)
     {
-        foreach (var child in _modelDictionary2[model].Children)
+        foreach (var child in _modelDictionary[model].Children)
         {
             ChangeUIActive(child, value);
         }
@@ -1320,39 +1316,39 @@ public class PsPlayController : MonoBehaviour, IPsObject
 
     void ChangeUIActive(GameObject model, bool value)
     {
-        _modelDictionary2[model].SetActive(value);
+        _modelDictionary[model].SetActive(value);
     }
 
     public void SearchObject()
     {
-        string fild = _textFieldName.text;
+        string searchText = _textFieldName.text;
         var matchModels = new List<GameObject>();
         //オブジェクト名に検索文字列を含むオブジェクトをピックアップ
-        foreach (var obj in _modelDictionary2)
+        foreach (var obj in _modelDictionary)
         {
             // The match is a case-sensitive substring search. Objects without a MeshRenderer are
             // skipped, since there is nothing to highlight.
-            if (obj.Key.name.Contains(fild) && obj.Key.GetComponent<MeshRenderer>())
+            if (obj.Key.name.Contains(searchText) && obj.Key.GetComponent<MeshRenderer>())
             {
                 matchModels.Add(obj.Key);
             }
         }
         //今回はメモと同様にボタンを生成する形で表示するものにようになっています
-        foreach (GameObject pin in matchModels)
+        foreach (GameObject model in matchModels)
         {
             var objectPin = Instantiate(_btnPrefab, Vector3.zero, Quaternion.identity, _btnParent.transform);
             var resultButton = objectPin.GetComponent<PinButton>();
-            resultButton.SetName(pin.name);
+            resultButton.SetName(model.name);
             resultButton.Button.onClick.AddListener(() =>
             {
-                _highlightModel.SetTestMaterial(pin);
-                Camera.main.transform.position = pin.transform.position + new Vector3(20f, 0f, 0f);
+                _highlightModel.SetTestMaterial(model);
+                Camera.main.transform.position = model.transform.position + new Vector3(20f, 0f, 0f);
                 Camera.main.transform.rotation = Quaternion.Euler(new Vector3(0f, -90f, 0f));
             });
         }
     }
 
-    public void SetClipping(GameObject model, bool b)
+    public void SetClipping(GameObject model, bool clipping)
     {
         if(model.TryGetComponent(out MeshRenderer meshRenderer))
         {
@@ -1360,7 +1356,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
             {
                 if(m.HasProperty("_Clipping"))
                 {
-                    if (b) m.SetFloat("_Clipping", 1);
+                    if (clipping) m.SetFloat("_Clipping", 1);
                     else m.SetFloat("_Clipping", 0);
                 }
             }
@@ -1369,7 +1365,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
 
     public List<string> GetUnclippedModels()
     {
-        return _modelDictionary2
+        return _modelDictionary
             .Where(item => !item.Value.IsEnableClipping)
             .Select(item => GetFullPathInScene(item.Key))
             .Where(fullPath => !string.IsNullOrEmpty(fullPath))
@@ -1378,7 +1374,7 @@ public class PsPlayController : MonoBehaviour, IPsObject
 
     public List<string> GetHideModels()
     {
-        return _modelDictionary2
+        return _modelDictionary
             .Where(item => !item.Value.IsVisible)
             .Select(item => GetFullPathInScene(item.Key))
             .Where(fullPath => !string.IsNullOrEmpty(fullPath))

@@ -38,12 +38,12 @@ public class PsPlayController_DoseView : PsPlayController_ScrollViewBase
 
     protected override void Rebuild()
     {
-        DoseTableAccessor d = _dbAccessManager.SelectDose(_doseId);
-        _text.text = d == null
+        DoseTableAccessor dose = _dbAccessManager.SelectDose(_doseId);
+        _text.text = dose == null
             ? ""
-            : d.name + Environment.NewLine
-              + "Average : " + d.average + Environment.NewLine
-              + "Max : " + d.max_value + Environment.NewLine
-              + "Min : " + d.min_value;
+            : dose.name + Environment.NewLine
+              + "Average : " + dose.average + Environment.NewLine
+              + "Max : " + dose.max_value + Environment.NewLine
+              + "Min : " + dose.min_value;
     }
 }
