@@ -28,15 +28,15 @@ public class DisplaySwitcherOfPinScaleMenu : MonoBehaviour
         _pinScaleMenu.SetActive(!_pinScaleMenu.activeInHierarchy);
         // Uses activeInHierarchy, so under an inactive parent the menu reads as closed and shows
         // the closed icon.
-        int spriteNum = _pinScaleMenu.activeInHierarchy ? 1 : 0;
-        ChangeSprite(spriteNum);
+        int iconIndex = _pinScaleMenu.activeInHierarchy ? 1 : 0;
+        ChangeSprite(iconIndex);
     }
     
     public void ShowOffMenu()
     {
         _pinScaleMenu.SetActive(false);
-        int spriteNum = _pinScaleMenu.activeInHierarchy ? 1 : 0;
-        ChangeSprite(spriteNum);
+        int iconIndex = _pinScaleMenu.activeInHierarchy ? 1 : 0;
+        ChangeSprite(iconIndex);
     }
     
     private void ChangeSprite(int iconIndex)

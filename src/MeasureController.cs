@@ -91,8 +91,8 @@ public class MeasureController : MonoBehaviour
         measurebtn.onClick.AddListener(() =>
         {
             _isOpenMenu = !_isOpenMenu;
-            int index = _isOpenMenu == true ? 1 : 0;
-            ChangeSprite(index);
+            int iconIndex = _isOpenMenu == true ? 1 : 0;
+            ChangeSprite(iconIndex);
             _measureMenu.SetActive(_isOpenMenu);
             var objs = BaseScript.GetAllChildrenOf(this.gameObject.transform.parent.gameObject);
             foreach (var obj in objs)
@@ -115,8 +115,8 @@ public class MeasureController : MonoBehaviour
     {
         ChangeStateTo(MeasureMode.NONE);
         _isOpenMenu = false;
-        int index = _isOpenMenu == true ? 1 : 0;
-        ChangeSprite(index);
+        int iconIndex = _isOpenMenu == true ? 1 : 0;
+        ChangeSprite(iconIndex);
         _measureMenu.SetActive(_isOpenMenu);
     }
 
