@@ -104,7 +104,6 @@ public class ThumbnailComponent: MonoBehaviour
     void Start(){
         var jalsadex = GameObject.Find("JALSADEX");
         _dbAccessMgr = jalsadex.GetComponent<DBaccessManager>();
-        var jalsadexMgr = jalsadex.GetComponent<JALSADEX.JALSADEXMgr>();
         // DeleteAttachedData clears the parent row's path, and this handler clears the path here
         // too, so SetThumbnail later treats the file as removed.
         _deleteBtn.onClick.AddListener(() => {
